@@ -6,7 +6,7 @@ using UnityEngine;
 public class AlpinCross : MonoBehaviour
 {
 
-    public enum GameType{ski, snowboard };
+    public enum GameType{skiing, snowboard };
     public GameType gameType;
     public GameBase gameBase;
 

@@ -240,7 +240,7 @@ public class BiathlonPlayer : MonoBehaviour
 	private void startOpenShootingRange()
 	{
 		shootingRange.init();
-		Pinhole.open();
+		Pinhole.open(null);
 	}
 
 	public void startMove()
@@ -697,7 +697,7 @@ public class BiathlonPlayer : MonoBehaviour
 		{
 			currentSplitTimeID = stc.splitTimeID;
 			currentSplitTimeState = stc.state;
-			if(stc.state == SplitTimeCollider.State.regular) setSplitTime();
+			if(stc.state == SplitTimeCollider.State.splitTime) setSplitTime();
 			else if(stc.state == SplitTimeCollider.State.shootingRange) setState(State.shooting);
 			lastSplitTimeCollider = stc;
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AssemblyCSharp;
 
 /// <summary>
 /// One curling stone; it reports to Curling once it has come to rest after a shot.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using AssemblyCSharp;
 
 /// <summary>
 /// Curling round: Fiete shoots twice and Hein and Hinnerk once each, after one stone each is placed

@@ -153,6 +153,9 @@ public class GameBase : MonoBehaviour {
 		if (iceHockey) {
 			iceHockey.prepare ();
 		}
+		if (biathlon) {
+			biathlon.prepare ();
+		}
 	}
 
 	/// <summary>
@@ -285,6 +288,7 @@ public class GameBase : MonoBehaviour {
 		// startCallback.
 		gameEnable = true;
 		syncGameCamera = true;
+		StartCoroutine (setStopClick ());
 
 		if (gameName == "SpeedSkating") {
 			hein.autoMove ();

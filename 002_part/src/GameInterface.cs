@@ -571,13 +571,9 @@ public class GameInterface : MonoBehaviour
         });
     }
 
-    /// <summary>
-    /// The tween starts from the x value but writes y, so the panel jumps to the current x before
-    /// moving towards 140.
-    /// </summary>
     public void fadeOutMeterStatus()
     {
-        LeanTween.value(meterStatus.gameObject, meterStatus.anchoredPosition.x, 140f, 0.25f).setEase(LeanTweenType.easeOutCubic).setOnUpdate((float val) => 
+        LeanTween.value(meterStatus.gameObject, meterStatus.anchoredPosition.y, 140f, 0.25f).setEase(LeanTweenType.easeOutCubic).setOnUpdate((float val) => 
         {
             meterStatus.anchoredPosition = new Vector2(meterStatus.anchoredPosition.x, val);
         });
@@ -598,7 +594,7 @@ public class GameInterface : MonoBehaviour
 
     public void fadeOutRemainingTime()
     {
-        LeanTween.value(remainingTimePanel.gameObject, remainingTimePanel.anchoredPosition.x, -140f, 0.25f).setEase(LeanTweenType.easeOutCubic).setOnUpdate((float val) => 
+        LeanTween.value(remainingTimePanel.gameObject, remainingTimePanel.anchoredPosition.y, -140f, 0.25f).setEase(LeanTweenType.easeOutCubic).setOnUpdate((float val) => 
         {
             remainingTimePanel.anchoredPosition = new Vector2(remainingTimePanel.anchoredPosition.x, val);
         });

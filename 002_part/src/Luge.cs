@@ -356,6 +356,7 @@ public class Luge : MonoBehaviour {
           body.velocity = new Vector2 (0f, 0f); 
           SoundFX.playSingleSound("error", false);
           SoundFX.playSingleSound("crash", false);
+          gameInterface.addPenaltyPoint();
         }
 			  // Once set, firstContact stays true in this class, and the automatic speed-up in
 			  // move stops for good.
@@ -369,7 +370,7 @@ public class Luge : MonoBehaviour {
           body.velocity = new Vector2 (0f, 0f); 
           SoundFX.playSingleSound("error", false);
           SoundFX.playSingleSound("crash", false);
-          // Only a right bank contact adds a penalty point.
+          // Each bank contact adds a penalty point.
           gameInterface.addPenaltyPoint();
         }
         firstContact = true;

@@ -60,7 +60,7 @@ public class Main : MonoBehaviour {
 
     float windVolume;
     
-    public string currentPanelName = "levelOverview";
+    public string currentPanelName = "startpage";
    
     /// <summary>
     /// Scene that reloadFramework unloads. startloadGame sets it to the game just loaded.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Rendering;
-using AssemblyCSharp;
 using Spine.Unity;
 
 /// <summary>
@@ -156,6 +155,7 @@ public class SkiSlalomPlayer : MonoBehaviour
                 SoundFX.playSound("curve", "SFX");
                 break;
             case State.decelerate:
+                controller.gameInterface.stopStopWatch();
                 skeletonAnimation.timeScale = 1f;
                 skeletonAnimation.state.SetAnimation(0, "01_idle", true);
                 SoundFX.playSound("deccelerate", "SFX");

@@ -83,9 +83,9 @@ public class Skijumping : MonoBehaviour {
 				num = i;
 				gameBase.runningInList.Add("Fiete");
 			} if (gameInterface.hinnerkDistance == players[i]) {
-				gameBase.runningInList.Add("Hein");
-			} if (gameInterface.heinDistance == players[i]) {
 				gameBase.runningInList.Add("Hinnerk");
+			} if (gameInterface.heinDistance == players[i]) {
+				gameBase.runningInList.Add("Hein");
 			}
 		}
 

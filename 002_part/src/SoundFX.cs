@@ -181,7 +181,7 @@ public class SoundFX : MonoBehaviour
     /// <summary>
     /// Searches only under "SFX" and never restarts a source that is already playing.
     /// </summary>
-    public static void playSingleSound (string soundName, bool forcePlay)
+    public static void playSingleSound (string soundName, bool forcePlay = false)
     {
         if (GameObject.Find("SFX"))
         {

@@ -12,6 +12,9 @@ public class StartTests
         Assert.False(BundleSettings.unlockedBundle01 || BundleSettings.unlockedBundle02);
         Assert.True(Main.instance.loopSound.sound.isPlaying);
         Assert.True(GameObject.Find("Startpage").GetComponent<Startpage>().isEnable);
-        Assert.Equal("Ski Jumping", ContentData.getLabelText("title_Skijumping"));
+        // The progress bar ran the Framework load to its callback (Main.init), which labelled the shop.
+        Assert.Equal("More games", UI.instance.openIPAButton.label.text);
+        Assert.Equal("Buy", UI.instance.bundlePreviewPanel.purchaseButton.label.text);
+        Assert.NotEqual(0f, Progressbar.instance.transform.position.x);
     }
 }

@@ -231,7 +231,12 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
-            set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+            set
+            {
+                float n = (float)Math.Sqrt(Quaternion.Dot(value, value));
+                if (n > 0f) value = new Quaternion(value.x / n, value.y / n, value.z / n, value.w / n);
+                localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
+            }
         }
         public Vector3 position
         {

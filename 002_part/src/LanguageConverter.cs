@@ -11,7 +11,7 @@ public class LanguageConverter {
         {"chinesetraditional", "zh"}, {"czech", "cs"}, {"danish", "da"}, {"dutch", "nl"},
         {"english", "en"}, {"estonian", "et"}, {"faroese", "fo"}, {"finnish", "fi"},
         {"french", "fr"}, {"german", "de"}, {"greek", "el"}, {"hebrew", "he"},
-        {"hungarian", "hu"}, {"hugarian", "hu"}, {"icelandic", "is"}, {"indonesian", "id"},
+        {"hungarian", "hu"}, {"icelandic", "is"}, {"indonesian", "id"},
         {"italian", "it"}, {"japanese", "ja"}, {"korean", "ko"}, {"latvian", "lv"},
         {"lithuanian", "lt"}, {"norwegian", "no"}, {"polish", "pl"}, {"portuguese", "pt"},
         {"romanian", "ro"}, {"russian", "ru"}, {"serbocroatian", "sh"}, {"slovak", "sk"},

@@ -100,7 +100,8 @@ public static class FirstScene
         ui.homeButton = home;
         ui.topNavi = add<TopNavi>("TopNavi", uiRoot);
 
-        MoreAppsButton moreApps = add<MoreAppsButton>("MoreAppsButton", uiRoot);
+        // Its own root: it loads the teaser during the intro, while the UI is still switched off.
+        MoreAppsButton moreApps = add<MoreAppsButton>("MoreAppsButton");
         moreApps.main = main;
         moreApps.rectTrans = moreApps.gameObject.AddComponent<RectTransform>();
         moreApps.rectTrans.anchoredPosition = new Vector2(-120f, 80f);

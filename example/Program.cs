@@ -35,6 +35,9 @@ public static class Program
 
     public static int Main()
     {
+        // The maker's teaser host, reached as the HTTP proxy by every WWW of this run.
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + TeaserHost.start());
+        Environment.SetEnvironmentVariable("no_proxy", "");
         Host.reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "wintersports-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Application.persistentDataPath);

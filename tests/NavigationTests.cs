@@ -1,0 +1,130 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class NavigationTests
+{
+    static float camX { get { return Camera.main.transform.position.x; } }
+    static GameObject home { get { return UI.instance.homeButton.gameObject; } }
+
+    /// <summary>Holds the mouse at fromX, then at toX (a frame each); with release it lets go and lets the camera glide out.</summary>
+    static void drag(float fromX, float toX, bool release)
+    {
+        Host.mouse(new Vector3(fromX, 384, 0), true); Host.step();
+        Host.mouse(new Vector3(toX, 384, 0), true); Host.step();
+        if (!release) return;
+        Host.mouse(new Vector3(toX, 384, 0), false); Host.run(4f);
+    }
+
+    [Fact]
+    public void startButtonOpensTheOverviewWithHomeButtonAndCameraDrag()
+    {
+        World.startGame();
+        World.openOverview();
+        Assert.Null(GameObject.Find("Startpage"));
+        Assert.NotNull(World.levelButton("Skijumping"));
+        Assert.True(home.activeInHierarchy);
+        drag(600, 400, false);
+        Assert.InRange(camX, 3.5f, 4.5f);
+    }
+
+    [Fact]
+    public void dragScrollsWithinTheBoundsButNotWhileAButtonIsPressedOrTheShopIsOpen()
+    {
+        World.startGame();
+        World.openOverview();
+        drag(900, 100, true);
+        Assert.Equal(40f, camX);
+        drag(100, 900, true);
+        Assert.Equal(0f, camX);
+
+        Host.pointerDown(home);
+        drag(600, 400, false);
+        Assert.Equal(0f, camX);
+        Host.pointerExit(home);
+        Host.mouse(Vector3.zero, false); Host.run(0.5f);
+
+        Host.tap(UI.instance.overviewIPAButton.gameObject); Host.run(0.5f);
+        Assert.True(UI.instance.bundlePreviewPanel.gameObject.activeInHierarchy);
+        drag(600, 400, true);
+        Assert.Equal(0f, camX);
+    }
+
+    [Fact]
+    public void aLockedLevelShowsItsPadlockAndOpensNothing()
+    {
+        World.startGame();
+        World.openOverview();
+        bool opened = false;
+        Host.registerScene("SkiSlalom", () => opened = true);
+        LevelButton button = World.levelButton("SkiSlalom").GetComponent<LevelButton>();
+        Assert.True(button.lockedBase.activeSelf);
+        Host.pointerDown(button.gameObject); Host.run(0.4f);
+        Assert.True(button.padlock.activeSelf);
+        Assert.Equal(1f, button.padlock.transform.localScale.x, 2);
+        Host.pointerUp(button.gameObject); Host.run(3f);
+        Assert.False(opened);
+        Assert.Equal("levelOverview", Main.instance.currentPanelName);
+        Assert.Equal("level overview", Program.screen());
+    }
+
+    static bool frameworkBack() { return Enumerable.Range(0, SceneManager.sceneCount).Any(i => SceneManager.GetSceneAt(i).name == "Framework") && Progressbar.instance.transform.position.x != 0f; }
+
+    static string[] medalsShown(string level) { return World.levelButton(level).GetComponent<LevelButton>().medals.Where(m => m.activeInHierarchy).Select(m => m.name).ToArray(); }
+
+    [Fact]
+    public void homeAndBackStepFromTheGameToTheOverviewToTheStartPageAndThenQuit()
+    {
+        GameBase gb = GameScene.open("SnowboardCross");
+        Assert.True(home.activeInHierarchy);
+        Host.tap(home);
+        Assert.True(World.runUntil(() => Program.screen() == "level overview"), "overview not reached");
+        Assert.True(frameworkBack());
+        Assert.False(gb.gameStartScreen.startButton.enable);
+        Assert.Null(GameObject.Find("Game"));
+        Host.key(KeyCode.Escape);
+        Assert.True(World.runUntil(() => Program.screen() == "start page"));
+        Assert.False(home.activeInHierarchy);
+        Host.run(1f);
+        Assert.False(Host.quit);
+        Host.key(KeyCode.Escape); Host.step();
+        Assert.True(Host.quit);
+    }
+
+    [Fact]
+    public void backIsIgnoredWhileTheLoadingBarShows()
+    {
+        World.startGame();
+        Host.tap(GameObject.Find("Startpage/StartButton"));
+        Assert.True(World.runUntil(() => Progressbar.instance.transform.position.x == 0f));
+        Host.key(KeyCode.Escape);
+        Assert.True(World.runUntil(() => Program.screen() == "level overview"));
+        Host.run(2f);
+        Assert.Equal("level overview", Program.screen());
+        Assert.False(Host.quit);
+    }
+
+    [Fact]
+    public void aReplayUpgradesTheMedalAndLevelButtonsMatchNamesInAnyCase()
+    {
+        GameBase gb = GameScene.open("SkiCross");
+        foreach (string n in new[] { "Hein", "Fiete", "Hinnerk" }) gb.finishRace(n);
+        Assert.True(World.runUntil(() => gb.podium.gameObject.activeInHierarchy, 6f));
+        Host.run(2.5f);
+        Assert.Equal("SilverMedal", GameScene.medal("SkiCross"));
+        Host.tap(gb.podium.buttons.transform.Find("ReplayButton").gameObject);
+        GameBase replay = null;
+        Assert.True(World.runUntil(() => (replay = Main.instance.currentGameBase) != null && replay != gb), "no replay");
+        Host.run(2f);
+        foreach (string n in new[] { "Fiete", "Hein", "Hinnerk" }) replay.finishRace(n);
+        Assert.True(World.runUntil(() => replay.podium.gameObject.activeInHierarchy, 6f));
+        Host.run(2.5f);
+        Main.instance.registerMedal("SKIJUMPING", "BronzeMedal");
+        Host.tap(replay.podium.buttons.transform.Find("CloseButton").gameObject);
+        Assert.True(World.runUntil(frameworkBack), "overview not reloaded");
+        Assert.Equal("GoldMedal", GameScene.medal("SkiCross"));
+        Assert.Equal(new[] { "GoldMedal" }, medalsShown("SkiCross"));
+        Assert.Equal(new[] { "BronzeMedal" }, medalsShown("Skijumping"));
+    }
+}

@@ -201,10 +201,11 @@ public static class GameScene
     }
 
     /// <summary>The game scene alone, on a bare host (camera with Pinhole and CameraDrag, an object "Main"
-    /// for the medals): as Main.showUI leaves it, start screen shown and start button enabled.</summary>
+    /// for the medals, no content data): as Main.showUI leaves it, start screen shown and start button enabled.</summary>
     public static GameBase standalone(string gameName, Action<GameBase> addDiscipline = null)
     {
         World.reset();
+        ContentData.xmlData = null; // no Intro on a bare host: the start screen keeps its title
         Host.build(() =>
         {
             Camera cam = add<Camera>("Main Camera");

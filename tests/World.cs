@@ -17,6 +17,7 @@ public static class World
         Directory.CreateDirectory(Application.persistentDataPath);
         Screen.width = 1024; Screen.height = 768;
         Main.replayGame = false;
+        ContentData.xmlData = null;
     }
 
     /// <summary>The first scene, run through the intro to the start page.</summary>

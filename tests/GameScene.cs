@@ -205,7 +205,6 @@ public static class GameScene
     public static GameBase standalone(string gameName, Action<GameBase> addDiscipline = null)
     {
         World.reset();
-        ContentData.xmlData = null; // no Intro on a bare host: the start screen keeps its title
         Host.build(() =>
         {
             Camera cam = add<Camera>("Main Camera");

@@ -1,0 +1,128 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class GameFlowTests
+{
+    static bool loaded(string scene) { return Enumerable.Range(0, SceneManager.sceneCount).Any(i => SceneManager.GetSceneAt(i).name == scene); }
+
+    static Color32 hex(string h) { return Utils.HexToColor(h); }
+
+    /// <summary>Speed skating: no discipline class, its racers and the pistol start it.</summary>
+    static void speedSkating(GameBase gb) { GameScene.racers(gb); GameScene.pistol(gb); }
+
+    /// <summary>The finish order of a race, then the podium once its buttons have slid in.</summary>
+    static void toPodium(GameBase gb, params string[] order)
+    {
+        foreach (string n in order) gb.finishRace(n);
+        Assert.True(World.runUntil(() => gb.podium.gameObject.activeInHierarchy, 6f), "podium not shown");
+        Host.run(2.5f);
+    }
+
+    [Fact]
+    public void openingAnUnlockedGameLoadsItsSceneAndShowsItsStartScreen()
+    {
+        World.startGame();
+        GameScene.register("SkiFreestyle");
+        World.openOverview();
+        Host.tap(World.levelButton("SkiFreestyle"));
+        Assert.True(World.runUntil(() => Progressbar.instance.transform.position.x == 0f), "progress bar not shown");
+        Assert.Equal("SkiFreestyle", Progressbar.instance.label.text);
+        Assert.True(World.runUntil(() => GameObject.Find("Game") != null));
+        Assert.False(loaded("Framework"));
+        Assert.Null(GameObject.Find("LevelOverview"));
+        Assert.True(World.runUntil(() => Main.instance.currentGameBase != null && GameScene.startEnabled(Main.instance.currentGameBase)), "start button not enabled");
+        GameBase gb = GameObject.Find("Game").GetComponent<GameBase>();
+        Assert.Same(gb, Main.instance.currentGameBase);
+        Assert.NotEqual(0f, Progressbar.instance.transform.position.x);
+        GameStartScreen screen = gb.gameStartScreen;
+        Assert.True(screen.gameObject.activeInHierarchy);
+        Assert.False(gb.scene.activeSelf);
+        Assert.Equal("SKI FREESTYLE", screen.title.text);
+        Assert.Equal(hex("4177ff"), (Color32)screen.bg.color);
+        Assert.Equal(hex("f00052"), (Color32)screen.renderer.color);
+        Assert.Equal(hex("618dfc"), (Color32)screen.decoHolder.GetChild(0).GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void closingThePodiumShowsTheMedalOnTheLevelButton()
+    {
+        GameBase gb = GameScene.open("SkiCross");
+        toPodium(gb, "Hein", "Fiete", "Hinnerk");
+        Host.tap(gb.podium.buttons.transform.Find("CloseButton").gameObject);
+        Assert.True(World.runUntil(() => loaded("Framework") && Progressbar.instance.transform.position.x != 0f), "overview not reloaded");
+        Assert.Equal("level overview", Program.screen());
+        Assert.Null(GameObject.Find("Game"));
+        LevelButton button = World.levelButton("SkiCross").GetComponent<LevelButton>();
+        Assert.True(button.medalHolder.activeSelf);
+        Assert.Equal(new[] { "SilverMedal" }, button.medals.Where(m => m.activeSelf).Select(m => m.name));
+        Assert.False(World.levelButton("Skijumping").GetComponent<LevelButton>().medalHolder.activeSelf);
+    }
+
+    [Fact]
+    public void replayReloadsTheGameAndSkipsTheStartScreen()
+    {
+        GameBase first = GameScene.open("SpeedSkating", speedSkating);
+        toPodium(first, "Fiete", "Hein", "Hinnerk");
+        Host.tap(first.podium.buttons.transform.Find("ReplayButton").gameObject);
+        GameBase gb = null;
+        Assert.True(World.runUntil(() => (gb = Main.instance.currentGameBase) != null && gb != first), "game not reloaded");
+        Assert.True(first == null);
+        Assert.Equal("SpeedSkating", gb.gameName);
+        Assert.True(Main.replayGame);
+        Assert.False(gb.gameStartScreen.gameObject.activeSelf);
+        Assert.True(World.runUntil(() => gb.gameEnable, 6f), "the race did not start");
+        Assert.Null(gb.gameStartScreen);
+        Assert.True(gb.scene.activeSelf);
+        Assert.Empty(gb.runningInList);
+        Assert.True(World.runUntil(() => gb.hein.enableToMove && gb.hinnerk.enableToMove, 1f));
+    }
+
+    [Fact]
+    public void startScreenTutorialStartAndARaceLeftIdleReturnsToTheOverview()
+    {
+        GameBase gb = GameScene.open("SpeedSkating", speedSkating);
+        GameStartScreen screen = gb.gameStartScreen;
+        TutorialBase tutorial = screen.tutorial;
+        Assert.Equal("SPEED SKATING", screen.title.text);
+        Assert.IsType<TutorialSpeedSkating>(tutorial);
+        Assert.Equal(hex("cd0651"), (Color32)tutorial.rendererList[0].color);
+        Assert.True(World.runUntil(() => tutorial.anim.currentState == "tab", 3f), "tutorial not playing");
+        Assert.Equal("speedskating_04_running", tutorial.skeletonAnimation.state.GetCurrent(0).ToString());
+
+        Host.pointerDown(screen.startButton.gameObject);
+        Assert.True(tutorial.isStopped);
+        Assert.Equal("tabDefault", tutorial.anim.currentState);
+        Assert.True(World.runUntil(() => gb.scene.activeSelf, 2f), "scene not prepared");
+        Assert.False(gb.gameEnable);
+        Sound shot = SoundFX.getSound("startShot");
+        Assert.True(World.runUntil(() => gb.gameEnable, 6f), "the race did not start");
+        Assert.True(screen == null);
+        Assert.True(shot.sound.isPlaying);
+        Assert.True(World.runUntil(() => gb.hein.enableToMove && gb.hinnerk.enableToMove, 1f));
+
+        Host.run(58f);
+        Assert.Equal("game", Main.instance.currentPanelName);
+        Assert.True(World.runUntil(() => Program.screen() == "level overview", 6f), "idle race did not return");
+        Assert.Null(GameObject.Find("Game"));
+        Assert.True(loaded("Framework"));
+    }
+
+    [Fact]
+    public void podiumPlacesFollowTheFinishOrder()
+    {
+        GameBase gb = GameScene.standalone("SkiCross");
+        Podium podium = gb.podium;
+        toPodium(gb, "Hinnerk", "Fiete", "Hein");
+        Assert.False(gb.scene.activeSelf);
+        Assert.False(Camera.main.orthographic);
+        Assert.Equal(podium.positions[0].position, podium.hinnerk.transform.position);
+        Assert.Equal(podium.positions[1].position, podium.fiete.transform.position);
+        Assert.Equal(podium.positions[2].position, podium.hein.transform.position);
+        Assert.Equal("gold", podium.hinnerk.skeletonAnimation.state.GetCurrent(0).ToString());
+        Assert.Equal("silver", podium.fiete.skeletonAnimation.state.GetCurrent(0).ToString());
+        Assert.Equal("bronze", podium.hein.skeletonAnimation.state.GetCurrent(0).ToString());
+        Assert.Equal(podium.buttons.positionObject.transform.position, podium.buttons.transform.position);
+    }
+}

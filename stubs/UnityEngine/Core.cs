@@ -517,7 +517,8 @@ namespace UnityEngine
                 nextTouches = nextTouches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
                     .Select(t => { t.phase = TouchPhase.Stationary; return t; }).ToArray();
 
-            foreach (MonoBehaviour mb in all<MonoBehaviour>()) if (!mb.started && mb.awoken) { mb.started = true; runStart(mb); }
+            foreach (MonoBehaviour mb in all<MonoBehaviour>())
+                if (!mb.started && mb.awoken && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; runStart(mb); }
             for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
                 message("FixedUpdate");
             message("Update");

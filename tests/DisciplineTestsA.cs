@@ -35,21 +35,6 @@ public class DisciplineTestsA
         go.AddComponent<SkijumpingTrackType>().trackType = kind;
     }
 
-    /// <summary>The podium as the player sees it: who stands on which place, with its medal pose.</summary>
-    static void podiumShows(GameBase gb, string gameName, string medal, params string[] order)
-    {
-        Assert.True(World.runUntil(() => gb.podium.gameObject.activeSelf, 6f), "podium not shown");
-        Assert.Equal(medal, GameScene.medal(gameName));
-        Podium p = gb.podium;
-        var figures = new Dictionary<string, CharacterFrontal> { { "Fiete", p.fiete }, { "Hein", p.hein }, { "Hinnerk", p.hinnerk } };
-        string[] poses = { "gold", "silver", "bronze" };
-        for (int i = 0; i < 3; i++)
-        {
-            Assert.Equal(p.positions[i].position, figures[order[i]].transform.position);
-            Assert.Equal(poses[i], anim(figures[order[i]].skeletonAnimation));
-        }
-    }
-
     // ---- Ski jumping: an inrun (jump track, top y 10) ending at the jump-off x 0, the hill (top y 0) below.
 
     static SkiJumpingPlayer jumper;
@@ -127,7 +112,7 @@ public class DisciplineTestsA
         Assert.Equal("160 m", gi.resultFieteLabel.text);
         Assert.Equal("2.", gi.positionFieteLabel.text);
         Assert.Equal("1.", gi.positionHinnerkLabel.text);
-        podiumShows(gb, "Skijumping", "SilverMedal", "Hinnerk", "Fiete", "Hein");
+        GameScene.podiumShows(gb, "Skijumping", "SilverMedal", "Hinnerk", "Fiete", "Hein");
     }
 
     [Fact]
@@ -234,7 +219,7 @@ public class DisciplineTestsA
         Assert.Equal(FreestylePlayer.State.finish, p.state);
         int shown = int.Parse(gb.gameInterface.resultPanels[0].label.text);
         Assert.InRange(shown, 4, 6);
-        podiumShows(gb, "SkiFreestyle", "SilverMedal", "Hein", "Fiete", "Hinnerk");
+        GameScene.podiumShows(gb, "SkiFreestyle", "SilverMedal", "Hein", "Fiete", "Hinnerk");
     }
 
     // ---- Figure skating: two forms of three segments each; the tracker follows the finger.
@@ -323,7 +308,7 @@ public class DisciplineTestsA
         Assert.True(World.runUntil(() => GameScene.medal("FigureSkating") != null, 30f), "no result");
         Assert.InRange(Time.time - started, 29.9f, 30.1f);
         Assert.InRange(int.Parse(gb.gameInterface.resultPanels[0].label.text), 4, 6);
-        podiumShows(gb, "FigureSkating", "SilverMedal", "Hein", "Fiete", "Hinnerk");
+        GameScene.podiumShows(gb, "FigureSkating", "SilverMedal", "Hein", "Fiete", "Hinnerk");
     }
 
     // ---- Archery: it starts itself (no start button); the touch area is also the ground arrows miss onto.
@@ -407,7 +392,7 @@ public class DisciplineTestsA
         GameBase gb = archeryRound(4, "20", "16", "05", "05", null);
         Assert.Equal("20", archery.labelFiete.text);
         Assert.True(archery.signFiete.activeSelf);
-        podiumShows(gb, "Archery", "GoldMedal", "Fiete", "Hein", "Hinnerk");
+        GameScene.podiumShows(gb, "Archery", "GoldMedal", "Fiete", "Hein", "Hinnerk");
     }
 
     [Fact]
@@ -418,13 +403,13 @@ public class DisciplineTestsA
         Assert.Equal("3", archery.labelFiete.text);
         shoot("03");
         Assert.Equal("7", archery.labelFiete.text);
-        podiumShows(gb, "Archery", "BronzeMedal", "Hein", "Hinnerk", "Fiete");
+        GameScene.podiumShows(gb, "Archery", "BronzeMedal", "Hein", "Hinnerk", "Fiete");
         // Seed 10: Hein 16, Hinnerk 19; rings 04 and 05 and a miss make 18: silver between them.
         gb = archeryRound(10, "16", "19", "04");
         Assert.Equal("8", archery.labelFiete.text);
         shoot("05");
         shoot(null);
         Assert.Equal("18", archery.labelFiete.text);
-        podiumShows(gb, "Archery", "SilverMedal", "Hinnerk", "Fiete", "Hein");
+        GameScene.podiumShows(gb, "Archery", "SilverMedal", "Hinnerk", "Fiete", "Hein");
     }
 }

@@ -20,21 +20,6 @@ public class DisciplineTestsB
 
     static string anim(SkeletonAnimation a) { return a.state.GetCurrent(0).ToString(); }
 
-    /// <summary>The podium as the player sees it: who stands on which place, with its medal pose.</summary>
-    static void podiumShows(GameBase gb, string gameName, string medal, params string[] order)
-    {
-        Assert.True(World.runUntil(() => gb.podium.gameObject.activeSelf, 6f), "podium not shown");
-        Assert.Equal(medal, GameScene.medal(gameName));
-        Podium p = gb.podium;
-        var figures = new Dictionary<string, CharacterFrontal> { { "Fiete", p.fiete }, { "Hein", p.hein }, { "Hinnerk", p.hinnerk } };
-        string[] poses = { "gold", "silver", "bronze" };
-        for (int i = 0; i < 3; i++)
-        {
-            Assert.Equal(p.positions[i].position, figures[order[i]].transform.position);
-            Assert.Equal(poses[i], anim(figures[order[i]].skeletonAnimation));
-        }
-    }
-
     // ---- Ski cross / snowboard cross (AlpinCross)
 
     const int trackLayer = 8;
@@ -120,7 +105,7 @@ public class DisciplineTestsB
         Assert.Equal(AlpinCrossPlayer.State.driving, ac.player.state);
         crossFinish(ac, ac.player, ac.rival2, ac.rival1);
         Assert.Equal("ski_cross_08_win", anim(ac.player.anim));
-        podiumShows(ac.gameBase, "SkiCross", "GoldMedal", "Fiete", "Hinnerk", "Hein");
+        GameScene.podiumShows(ac.gameBase, "SkiCross", "GoldMedal", "Fiete", "Hinnerk", "Hein");
     }
 
     [Fact]
@@ -134,7 +119,7 @@ public class DisciplineTestsB
         crossFinish(ac, ac.rival1, ac.player, ac.rival2);
         Assert.Equal("snowboard_07_lose", anim(ac.player.anim));
         Assert.Equal("2.", ac.gameBase.gameInterface.positionFieteLabel.text);
-        podiumShows(ac.gameBase, "SnowboardCross", "SilverMedal", "Hein", "Fiete", "Hinnerk");
+        GameScene.podiumShows(ac.gameBase, "SnowboardCross", "SilverMedal", "Hein", "Fiete", "Hinnerk");
     }
 
     /// <summary>An obstacle crashes the player (speed halved, thrown up, spun, back to driving once landed);
@@ -235,7 +220,7 @@ public class DisciplineTestsB
         Assert.Equal("cross_country_03_lose", anim(cc.animFiete));
         Assert.Equal("cross_country_04_win", anim(cc.Hinnerk.animOpponent));
         Assert.Equal("2.", gb.gameInterface.positionFieteLabel.text);
-        podiumShows(gb, "CrossCountrySkiing", "SilverMedal", "Hinnerk", "Fiete", "Hein");
+        GameScene.podiumShows(gb, "CrossCountrySkiing", "SilverMedal", "Hinnerk", "Fiete", "Hein");
     }
 
     // ---- Speed skating
@@ -276,6 +261,6 @@ public class DisciplineTestsB
         Assert.Equal(3, order.Count);
         Assert.Equal(fiete, order[0]);
         string second = hein.currentMotorSpeed > hinnerk.currentMotorSpeed ? "Hein" : "Hinnerk";
-        podiumShows(gb, "SpeedSkating", "GoldMedal", "Fiete", second, second == "Hein" ? "Hinnerk" : "Hein");
+        GameScene.podiumShows(gb, "SpeedSkating", "GoldMedal", "Fiete", second, second == "Hein" ? "Hinnerk" : "Hein");
     }
 }

@@ -27,16 +27,6 @@ public class DisciplineTestsD
     static string faster(GameInterface gi) { return gi.heinTime < gi.hinnerkTime ? "Hein" : "Hinnerk"; }
     static string slower(GameInterface gi) { return gi.heinTime < gi.hinnerkTime ? "Hinnerk" : "Hein"; }
 
-    /// <summary>The medal Main holds for the game, and who stands on which place of the podium.</summary>
-    static void podiumShows(GameBase gb, string gameName, string medal, params string[] order)
-    {
-        Assert.True(World.runUntil(() => gb.podium.gameObject.activeSelf, 6f), "podium not shown");
-        Assert.Equal(medal, GameScene.medal(gameName));
-        Podium p = gb.podium;
-        var figures = new Dictionary<string, CharacterFrontal> { { "Fiete", p.fiete }, { "Hein", p.hein }, { "Hinnerk", p.hinnerk } };
-        for (int i = 0; i < 3; i++) Assert.Equal(p.positions[i].position, figures[order[i]].transform.position);
-    }
-
     // ---- Luge: a straight 200-unit track, banks touched by the sled's body.
 
     static Luge lugeScene(GameBase gb)
@@ -109,7 +99,7 @@ public class DisciplineTestsD
         float atFinish = gi.fieteTime;
         bank(l, LugeBank.State.finish);
         Assert.Equal(Luge.State.deccelerate, l.state);
-        podiumShows(l.gameBase, "Luge", "SilverMedal", faster(gi), "Fiete", slower(gi));
+        GameScene.podiumShows(l.gameBase, "Luge", "SilverMedal", faster(gi), "Fiete", slower(gi));
         Assert.True(l.finished);
         Assert.Equal(atFinish, gi.fieteTime);
     }
@@ -191,7 +181,7 @@ public class DisciplineTestsD
         Assert.True(slide(ss.player, () => ss.finished, 45f), "skier did not finish");
         Assert.True(gi.fieteTime > Mathf.Max(gi.heinTime, gi.hinnerkTime), "expected the slowest time");
         Assert.Equal("07_lose", ss.player.skeletonAnimation.state.GetCurrent(0).ToString());
-        podiumShows(ss.gameBase, "SkiSlalom", "BronzeMedal", faster(gi), slower(gi), "Fiete");
+        GameScene.podiumShows(ss.gameBase, "SkiSlalom", "BronzeMedal", faster(gi), slower(gi), "Fiete");
     }
 
     // ---- Super G: parts of 400 along z (the plain one first, then one with an obstacle in the centre lane
@@ -279,7 +269,7 @@ public class DisciplineTestsD
         Assert.True(glide(sg, () => sg.player.state == SuperGPlayer.State.stop, 60f), "final gate not reached");
         float atGate = gi.fieteTime;
         Assert.True(atGate < 60f, "an obstacle was hit");
-        podiumShows(sg.gameBase, "SuperG", "GoldMedal", "Fiete", faster(gi), slower(gi));
+        GameScene.podiumShows(sg.gameBase, "SuperG", "GoldMedal", "Fiete", faster(gi), slower(gi));
         Assert.Equal(atGate, gi.fieteTime);
     }
 

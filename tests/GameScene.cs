@@ -256,4 +256,19 @@ public static class GameScene
         foreach (Hashtable h in list) if ((string)h["buttonName"] == gameName) return (string)h["medalName"];
         return null;
     }
+
+    /// <summary>The medal Main stored for the game, and who stands on which place of the podium with its medal pose.</summary>
+    public static void podiumShows(GameBase gb, string gameName, string medal, params string[] order)
+    {
+        Assert.True(World.runUntil(() => gb.podium.gameObject.activeSelf, 8f), "podium not shown");
+        Assert.Equal(medal, GameScene.medal(gameName));
+        Podium p = gb.podium;
+        var figures = new Dictionary<string, CharacterFrontal> { { "Fiete", p.fiete }, { "Hein", p.hein }, { "Hinnerk", p.hinnerk } };
+        string[] poses = { "gold", "silver", "bronze" };
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal(p.positions[i].position, figures[order[i]].transform.position);
+            Assert.Equal(poses[i], figures[order[i]].skeletonAnimation.state.GetCurrent(0).ToString());
+        }
+    }
 }

@@ -215,6 +215,7 @@ public class DisciplineTestsA
         Assert.Equal(FreestylePlayer.State.startLanding, p.state);
         move(p, 130, 0.8f);
         Assert.Equal(FreestylePlayer.State.landing, p.state);
+        Assert.InRange(gb.gameInterface.meterStatus.anchoredPosition.y, 0f, 140f); // the meter slides up from where it is
         move(p, 255, 0.8f, 0.5f);
         Assert.Equal(FreestylePlayer.State.finish, p.state);
         int shown = int.Parse(gb.gameInterface.resultPanels[0].label.text);
@@ -305,7 +306,9 @@ public class DisciplineTestsA
         Host.run(0.5f);
         Assert.True(form.gameObject.activeSelf);
         for (int i = 0; i < 4; i++) drawForm();
-        Assert.True(World.runUntil(() => GameScene.medal("FigureSkating") != null, 30f), "no result");
+        float lowest = 0f; // the remaining-time panel slides down from where it is, not from its x
+        Assert.True(World.runUntil(() => { lowest = Mathf.Min(lowest, gb.gameInterface.remainingTimePanel.anchoredPosition.y); return GameScene.medal("FigureSkating") != null; }, 30f), "no result");
+        Assert.True(lowest >= -140f, "remaining time panel jumped to " + lowest);
         Assert.InRange(Time.time - started, 29.9f, 30.1f);
         Assert.InRange(int.Parse(gb.gameInterface.resultPanels[0].label.text), 4, 6);
         GameScene.podiumShows(gb, "FigureSkating", "SilverMedal", "Hein", "Fiete", "Hinnerk");

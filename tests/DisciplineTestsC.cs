@@ -112,6 +112,7 @@ public class DisciplineTestsC
         UnityEngine.Random.InitState(seed);
         Biathlon b = null;
         GameScene.start(GameScene.standalone("Biathlon", g => b = biathlonScene(g)));
+        Assert.Equal("biathlon_01_idle", b.player.skeletonAnimation.state.GetCurrent(0)?.ToString()); // prepared: waiting at the start
         until(() => b.gameBase.gameEnable, 5f, "race not started");
         return b;
     }

@@ -92,9 +92,9 @@ public static class GameScene
         gi.panelHinnerkPredefined = rect("PanelHinnerkPredefined", t, 600, -100);
         gi.predefinedHeinResultLabel = add<Text>("Result", gi.panelHeinPredefined);
         gi.predefinedHinnerkResultLabel = add<Text>("Result", gi.panelHinnerkPredefined);
-        gi.meterStatus = rect("MeterStatus", t, 0, 140);
+        gi.meterStatus = rect("MeterStatus", t, 300, 140);
         gi.meterStatusLabel = add<Text>("Label", gi.meterStatus);
-        gi.remainingTimePanel = rect("RemainingTime", t, 0, -140);
+        gi.remainingTimePanel = rect("RemainingTime", t, -300, -140);
         gi.remainingTimeLabel = add<Text>("Label", gi.remainingTimePanel);
         gi.lapPanelHein = rect("LapHein", t, -400, 100); gi.heinLap = add<Text>("Label", gi.lapPanelHein);
         gi.lapPanelFiete = rect("LapFiete", t, -400, 0); gi.fieteLap = add<Text>("Label", gi.lapPanelFiete);

@@ -16,5 +16,8 @@ public class StartTests
         Assert.Equal("More games", UI.instance.openIPAButton.label.text);
         Assert.Equal("Buy", UI.instance.bundlePreviewPanel.purchaseButton.label.text);
         Assert.NotEqual(0f, Progressbar.instance.transform.position.x);
+        // The first screen is the start page: Back there quits.
+        Host.key(KeyCode.Escape); Host.step();
+        Assert.True(Host.quit);
     }
 }

@@ -29,7 +29,7 @@ public static class Program
             if (s != lastScreen) { lastScreen = s; Console.WriteLine("== screen: " + s); }
             if (s == wanted) return true;
         }
-        Console.WriteLine("!! did not reach " + wanted + " panel=" + global::Main.instance.currentPanelName + " overview=" + (GameObject.Find("LevelOverview")!=null) + " home=" + UI.instance.homeButton.gameObject.activeInHierarchy + " ui=" + UI.instance.gameObject.activeSelf + " pb=" + Progressbar.instance.transform.position.x);
+        Console.WriteLine("!! did not reach " + wanted);
         return false;
     }
 

@@ -27,26 +27,13 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
-        {
-            if (ReferenceEquals(obj, null)) return;
-            if (t > 0f) Host.after(t, () => Host.destroyNow(obj)); else Host.pendingDestroy.Add(obj);
-        }
+        public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) Host.pendingDestroy.Add(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.sceneName = "DontDestroyOnLoad";
         }
         public static T Instantiate<T>(T original) where T : Object { return (T)Host.instantiate(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Host.instantiate(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            Object copy = Host.instantiate(original, null);
-            Transform t = copy is GameObject g ? g.transform : ((Component)copy).transform;
-            t.position = position; t.rotation = rotation;
-            return (T)copy;
-        }
         public static Object Instantiate(Object original) { return Host.instantiate(original, null); }
     }
 
@@ -91,8 +78,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-        public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
@@ -134,8 +119,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
     }
 
     public class Behaviour : Component
@@ -166,7 +149,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == (object)this); }
         public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.invokes.Any(i => i.owner == (object)this && i.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -176,9 +158,6 @@ namespace UnityEngine
             Host.advance(c);
             return c;
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Host.call(this, methodName)); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this)) c.done = true; }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -198,7 +177,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
@@ -280,7 +258,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
         public override bool keepWaiting { get { return !isDone; } }
     }
 
@@ -292,16 +269,13 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return time; } }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
+        public Vector2 position;
         public TouchPhase phase;
-        public int tapCount;
     }
     public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, A, B, C, D, S, W, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0, Mouse1 }
 
@@ -318,13 +292,11 @@ namespace UnityEngine
         public static int touchCount { get { return touchList.Length; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
         public static Touch[] touches { get { return touchList; } }
-        public static bool multiTouchEnabled = true;
     }
 
     public static class Screen
     {
         public static int width = 1024, height = 768;
-        public static float dpi = 96f;
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
@@ -334,7 +306,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin");
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isEditor { get { return false; } }
         public static bool isMobilePlatform { get { return false; } }
@@ -364,7 +335,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
             string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
@@ -384,27 +354,20 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.write(message); }
-        public static void LogWarning(object message) { Host.write(message); }
         public static void LogError(object message) { Host.write("Error: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class TextAreaAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 
     /// <summary>The host's side of the engine: it builds scenes, sets input and runs frames.</summary>
     public static class Host
     {
-        internal class Timed { public object owner; public string method; public Action action; public float due, rate; }
+        internal class Timed { public object owner; public string method; public float due, rate; }
         class Load { public string name; public AsyncOperation op; public int frames; }
 
         internal static List<GameObject> objects = new List<GameObject>();
@@ -469,7 +432,7 @@ namespace UnityEngine
         static void pointer(GameObject go, string message)
         {
             if (go == null || !go.activeInHierarchy) return;
-            var data = new EventSystems.PointerEventData(null) { position = Input.mousePosition, pressPosition = Input.mousePosition };
+            var data = new EventSystems.PointerEventData { position = Input.mousePosition };
             for (Transform t = go.transform; t != null; t = t.parent)
             {
                 var handlers = t.gameObject.components.OfType<MonoBehaviour>().Where(c => c.enabled && method(c.GetType(), message) != null).ToList();
@@ -526,8 +489,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(t)) continue;
                 if (t.rate > 0f) t.due += t.rate; else invokes.Remove(t);
-                if (t.action != null) t.action();
-                else if (!((Object)t.owner).destroyed) call((MonoBehaviour)t.owner, t.method);
+                if (!((Object)t.owner).destroyed) call((MonoBehaviour)t.owner, t.method);
             }
             foreach (Coroutine c in coroutines.ToList()) advance(c);
             LeanTween.update();
@@ -569,7 +531,6 @@ namespace UnityEngine
             c.done = true;
         }
 
-        internal static void after(float seconds, Action action) { invokes.Add(new Timed { owner = action, action = action, due = Time.time + seconds }); }
 
         internal static void added(MonoBehaviour mb)
         {
@@ -770,14 +731,12 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return name != null && Host.loadedScenes.Contains(name); } }
     }
     public static class SceneManager
     {
         public static int sceneCount { get { return Host.loadedScenes.Count; } }
         public static Scene GetSceneAt(int index) { return new Scene { name = Host.loadedScenes[index] }; }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Host.loadScene(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Host.loadScene(sceneName); }
         public static bool UnloadScene(string sceneName) { bool loaded = Host.loadedScenes.Contains(sceneName); Host.unloadScene(sceneName); return loaded; }
     }
 }
@@ -785,38 +744,13 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public class UnityEvent
-    {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-    }
-    public class UnityEvent<T0>
-    {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
-    }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position, pressPosition, delta;
-        public int pointerId;
-    }
-    public class EventSystem : MonoBehaviour { public static EventSystem current; }
+    public class PointerEventData { public Vector2 position; }
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 }

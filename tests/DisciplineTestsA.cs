@@ -35,6 +35,14 @@ public class DisciplineTestsA
         go.AddComponent<SkijumpingTrackType>().trackType = kind;
     }
 
+    /// <summary>The inrun (jump track, top y 10) ending at the jump-off x 0, the hill (top y 0) below, and Fiete's object on the inrun.</summary>
+    static GameObject inrunAndHill(Transform s)
+    {
+        slope("Inrun", s, -40, 0, 10, SkijumpingTrackType.TrackType.jump);
+        slope("Hill", s, 0, 400, 0, SkijumpingTrackType.TrackType.hill);
+        return at("Fiete", s, -30, 10.5f);
+    }
+
     // ---- Ski jumping: an inrun (jump track, top y 10) ending at the jump-off x 0, the hill (top y 0) below.
 
     static SkiJumpingPlayer jumper;
@@ -47,9 +55,7 @@ public class DisciplineTestsA
         sj.gameBase = gb; sj.gameInterface = gb.gameInterface;
         gb.skijumping = sj;
         gb.gameInterface.gameType = GameInterface.GameType.skijumping;
-        slope("Inrun", s, -40, 0, 10, SkijumpingTrackType.TrackType.jump);
-        slope("Hill", s, 0, 400, 0, SkijumpingTrackType.TrackType.hill);
-        GameObject go = at("Fiete", s, -30, 10.5f);
+        GameObject go = inrunAndHill(s);
         SkiJumpingPlayer p = jumper = sj.player = go.AddComponent<SkiJumpingPlayer>();
         p.playerName = "Fiete"; p.controller = sj;
         p.anim = go.AddComponent<SkeletonAnimation>();
@@ -144,9 +150,7 @@ public class DisciplineTestsA
         fs.gameBase = gb; fs.gameInterface = gb.gameInterface;
         gb.freestyle = fs;
         gb.gameInterface.gameType = GameInterface.GameType.points;
-        slope("Inrun", s, -40, 0, 10, SkijumpingTrackType.TrackType.jump);
-        slope("Hill", s, 0, 400, 0, SkijumpingTrackType.TrackType.hill);
-        GameObject go = at("Fiete", s, -30, 10.5f);
+        GameObject go = inrunAndHill(s);
         FreestylePlayer p = skier = fs.player = go.AddComponent<FreestylePlayer>();
         p.playerName = "Fiete"; p.controller = fs;
         p.anim = go.AddComponent<SkeletonAnimation>();

@@ -178,8 +178,8 @@ public class DisciplineTestsA
         Host.mouse(new Vector3(500 + dx, 300 + dy, 0), false); Host.step();
     }
 
-    [Fact]
-    public void freestyleTricksFromTapAndSwipesGiveTheMedal()
+    /// <summary>Start button → countdown → a tap starts the run → onto the ramp → off it, tapped there or not.</summary>
+    static GameBase takeOff(bool tapped)
     {
         GameBase gb = GameScene.standalone("SkiFreestyle", freestyleScene);
         GameScene.start(gb);
@@ -190,9 +190,17 @@ public class DisciplineTestsA
         Assert.True(World.runUntil(() => p.state == FreestylePlayer.State.driving, 1f));
         move(p, -5, 10.5f);
         Host.send(ramp.gameObject, "OnTriggerEnter2D", coll);
-        tap();
+        if (tapped) tap();
         Host.send(ramp.gameObject, "OnTriggerExit2D", coll);
         Assert.Equal(FreestylePlayer.State.jumping, p.state);
+        return gb;
+    }
+
+    [Fact]
+    public void freestyleTricksFromTapAndSwipesGiveTheMedal()
+    {
+        GameBase gb = takeOff(true);
+        FreestylePlayer p = skier;
         Assert.Equal("ski_freestyle_07_jump_roll_backwards", anim(p.anim));
         // The tapped take-off is a roll: 2 tricks. High above the hill, swipes during the idle flight
         // are tricks; one during a running trick, or a short drag, is none.
@@ -225,6 +233,11 @@ public class DisciplineTestsA
         int shown = int.Parse(gb.gameInterface.resultPanels[0].label.text);
         Assert.InRange(shown, 4, 6);
         GameScene.podiumShows(gb, "SkiFreestyle", "SilverMedal", "Hein", "Fiete", "Hinnerk");
+        // On a short flight, low over the hill, a swipe in the first second after the take-off counts.
+        takeOff(false);
+        move(skier, 5, 8, 0.2f);
+        swipe(100, 0);
+        Assert.Equal(1, skier.trickCounter);
     }
 
     // ---- Figure skating: two forms of three segments each; the tracker follows the finger.

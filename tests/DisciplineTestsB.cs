@@ -240,6 +240,7 @@ public class DisciplineTestsB
         });
         GameScene.start(gb);
         Assert.True(World.runUntil(() => gb.gameEnable, 5f), "the race did not start");
+        float start = Time.time, fieteAt = 0;
         Assert.True(hein.currentMotorSpeed > 0 && hinnerk.currentMotorSpeed > 0);
         // Taps every 4 frames; the ice carries each skater as fast as its motor turns (1000 → 10 units/s).
         var order = new List<Character>();
@@ -254,12 +255,14 @@ public class DisciplineTestsB
                 if (order.Contains(c)) continue;
                 float speed = -c.wheelJoint.motor.motorSpeed / 100f;
                 c.transform.position += new Vector3(speed * Time.deltaTime, 0, 0);
-                if (c.transform.position.x > 60) { order.Add(c); Host.send(c.gameObject, "OnTriggerEnter2D", finish.GetComponent<Collider2D>()); }
+                if (c.transform.position.x > 60) { order.Add(c); if (c == fiete) fieteAt = Time.time; Host.send(c.gameObject, "OnTriggerEnter2D", finish.GetComponent<Collider2D>()); }
             }
             if (f == 40) Assert.InRange(-fiete.wheelJoint.motor.motorSpeed, 1450f, 1600f);
         }
         Assert.Equal(3, order.Count);
         Assert.Equal(fiete, order[0]);
+        string[] shown = gb.gameInterface.resultFieteLabel.text.Split(':');
+        Assert.Equal((fieteAt - start).ToString("F2"), (int.Parse(shown[0]) * 60 + int.Parse(shown[1])) + "." + shown[2]);
         string second = hein.currentMotorSpeed > hinnerk.currentMotorSpeed ? "Hein" : "Hinnerk";
         GameScene.podiumShows(gb, "SpeedSkating", "GoldMedal", "Fiete", second, second == "Hein" ? "Hinnerk" : "Hein");
     }

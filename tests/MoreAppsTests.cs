@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Job 12: the "more apps" teaser and page, served by the teaser host stand-in (stubs/TeaserHost).</summary>
 public class MoreAppsTests
 {
-    static int port;
+    internal static int port;
 
     // Before any WWW of this process: every HTTP request goes through the teaser host's loopback port.
     [ModuleInitializer]
@@ -21,7 +21,7 @@ public class MoreAppsTests
     }
 
     /// <summary>Frames until done, paced in real time: the downloads run off the frame loop.</summary>
-    static bool waitFor(Func<bool> done, int ms = 5000)
+    internal static bool waitFor(Func<bool> done, int ms = 5000)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!done())

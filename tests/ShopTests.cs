@@ -48,7 +48,15 @@ public class ShopTests
     [Fact]
     public void shopPanelShowsLabelsPricesAndTicksAndCloses()
     {
-        startWith("<data><settings><bundle name=\"FieteSports_Bundle01\" unlocked=\"true\" /><bundle name=\"FieteSports_Bundle02\" unlocked=\"false\" /></settings></data>");
+        MoreAppsButton teaser = null;
+        TeaserHost.start(MoreAppsTests.port);
+        try
+        {
+            startWith("<data><settings><bundle name=\"FieteSports_Bundle01\" unlocked=\"true\" /><bundle name=\"FieteSports_Bundle02\" unlocked=\"false\" /></settings></data>");
+            teaser = UI.instance.moreAppsButton;
+            Assert.True(MoreAppsTests.waitFor(() => teaser.isInit), "teaser not loaded");
+        }
+        finally { TeaserHost.stop(); }
         OpenIPAButton open = UI.instance.openIPAButton;
         press(open.gameObject);
         Assert.True(panel.gameObject.activeInHierarchy);
@@ -68,6 +76,7 @@ public class ShopTests
         Assert.False(panel.gameObject.activeInHierarchy);
         Assert.False(panel.closeButton.gameObject.activeSelf);
         Assert.True(open.gameObject.activeInHierarchy);
+        Assert.Equal(teaser.xPos, teaser.rectTrans.anchoredPosition.x);
 
         press(open.gameObject);
         Assert.True(panel.gameObject.activeInHierarchy);

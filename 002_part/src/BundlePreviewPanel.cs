@@ -195,6 +195,9 @@ public class BundlePreviewPanel : MonoBehaviour {
 		UI.showPanel();
 		gameObject.SetActive(false);
 		blend.setEnable(false);
+		if(lastlocation == "startpage"){
+			UI.setStartpage();
+		}
 		if(lastlocation == "overview"){
 			CameraDrag.setEnable(true);
 			UI.resetHomeButton();

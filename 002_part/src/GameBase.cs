@@ -291,6 +291,7 @@ public class GameBase : MonoBehaviour {
 		StartCoroutine (setStopClick ());
 
 		if (gameName == "SpeedSkating") {
+			gameInterface.startGame ();
 			hein.autoMove ();
 			hinnerk.autoMove ();
 		}

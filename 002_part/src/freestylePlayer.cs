@@ -256,6 +256,7 @@ public class FreestylePlayer : MonoBehaviour
 	{
 
 	   string sAnimation = "ski_freestyle_04_jump_idle";
+	   startJumpTime = Time.time;
 
        // A tap jump starts with a backward roll and counts as 2 tricks. resetJumpIdle returns to
        // the idle loop once the roll's full duration has passed.

@@ -33,11 +33,11 @@ namespace UnityEngine.Purchasing
 {
 	using Extension;
 
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { NonConsumable }
 	public enum PurchaseProcessingResult { Complete, Pending }
 	public enum PurchaseFailureReason { PaymentDeclined, ProductUnavailable }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
-	public enum FakeStoreUIMode { Default, StandardUser }
+	public enum InitializationFailureReason { }
+	public enum FakeStoreUIMode { StandardUser }
 
 	public interface IStoreListener
 	{
@@ -50,7 +50,6 @@ namespace UnityEngine.Purchasing
 	{
 		ProductCollection products { get; }
 		void InitiatePurchase(Product product);
-		void InitiatePurchase(string productId);
 	}
 	public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
 	public interface IAppleExtensions : IStoreExtension
@@ -142,7 +141,6 @@ namespace UnityEngine.Purchasing
 			products = new ProductCollection(b.products.Select(d => new Product(d)).ToArray());
 		}
 		public T GetExtension<T>() where T : IStoreExtension => apple is T t ? t : default;
-		public void InitiatePurchase(string productId) => InitiatePurchase(products.WithID(productId));
 		public void InitiatePurchase(Product product)
 		{
 			bool pay = StoreStandIn.takePay();

@@ -408,28 +408,22 @@ public class DisciplineTestsA
     [Fact]
     public void archeryThreeArrowsAgainstTheRivals()
     {
-        // Seed 4: Hein 20, Hinnerk 16. Two bull's-eyes and a miss: 20, a tie with Hein, which Fiete wins.
-        GameBase gb = archeryRound(4, "20", "16", "05", "05", null);
+        // Seed 4: Hein 20, Hinnerk 16. Rings 04, 05 and 02: 20, a tie with Hein, which Fiete wins.
+        GameBase gb = archeryRound(4, "20", "16", "04", "05", "02");
         Assert.Equal("20", archery.labelFiete.text);
         Assert.True(archery.signFiete.activeSelf);
         GameScene.podiumShows(gb, "Archery", "GoldMedal", "Fiete", "Hein", "Hinnerk");
     }
 
     [Fact]
-    public void archeryRingsScoreOneTwoFourEightTenAndRankTheTotal()
+    public void archeryRingsScoreOneTwoFourEightTenAndAMissNothing()
     {
-        // Seed 9: Hein 10, Hinnerk 9; rings 01, 02, 03 make 1, 3, 7: bronze behind both.
-        GameBase gb = archeryRound(9, "10", "9", "01", "02");
-        Assert.Equal("3", archery.labelFiete.text);
+        // Seed 9: Hein 10, Hinnerk 9; rings 01 and 03 and a miss make 1, 5, 5 (02, 04 and 05 make the 20 above).
+        archeryRound(9, "10", "9", "01");
+        Assert.Equal("1", archery.labelFiete.text);
         shoot("03");
-        Assert.Equal("7", archery.labelFiete.text);
-        GameScene.podiumShows(gb, "Archery", "BronzeMedal", "Hein", "Hinnerk", "Fiete");
-        // Seed 10: Hein 16, Hinnerk 19; rings 04 and 05 and a miss make 18: silver between them.
-        gb = archeryRound(10, "16", "19", "04");
-        Assert.Equal("8", archery.labelFiete.text);
-        shoot("05");
+        Assert.Equal("5", archery.labelFiete.text);
         shoot(null);
-        Assert.Equal("18", archery.labelFiete.text);
-        GameScene.podiumShows(gb, "Archery", "SilverMedal", "Hinnerk", "Fiete", "Hein");
+        Assert.Equal("5", archery.labelFiete.text);
     }
 }

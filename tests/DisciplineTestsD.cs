@@ -108,7 +108,6 @@ public class DisciplineTestsD
 
     static SkiSlalom slalomScene(GameBase gb, float gateX, float finishY)
     {
-        Main.replayGame = true; // a replay: Main.replayLastGame set it before the scene loaded
         gb.gameInterface.gameType = GameInterface.GameType.slalom;
         Transform s = gb.scene.transform;
         SkiSlalom ss = gb.skiSlalom = add<SkiSlalom>("SkiSlalom", s);
@@ -156,15 +155,12 @@ public class DisciplineTestsD
         return until();
     }
 
-    /// <summary>Replay: GameBase.Start prepares the slalom after 0.5 s → countdown → a tap starts the skier.</summary>
+    /// <summary>Start button → countdown → a tap starts the skier.</summary>
     static SkiSlalom slalomRun(float gateX, float finishY)
     {
         SkiSlalom ss = null;
         GameBase gb = GameScene.standalone("SkiSlalom", g => ss = slalomScene(g, gateX, finishY));
-        Assert.False(gb.gameStartScreen.gameObject.activeSelf);
-        Assert.False(gb.scene.activeSelf);
-        Host.run(0.5f);
-        Assert.True(gb.scene.activeSelf);
+        GameScene.start(gb);
         Assert.True(World.runUntil(() => ss.gameStarted, 5f), "no countdown end");
         tap(mid);
         Assert.Equal(SkiSlalomPlayer.State.start, ss.player.state);
@@ -172,7 +168,7 @@ public class DisciplineTestsD
     }
 
     [Fact]
-    public void slalomReplayThroughAGateToTheFinishRanksTheTimeAgainstTheRivals()
+    public void slalomThroughAGateToTheFinishRanksTheTimeAgainstTheRivals()
     {
         SkiSlalom ss = slalomRun(0, -800);
         GameInterface gi = ss.gameInterface;

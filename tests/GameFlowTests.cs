@@ -7,8 +7,6 @@ public class GameFlowTests
 {
     static bool loaded(string scene) { return Enumerable.Range(0, SceneManager.sceneCount).Any(i => SceneManager.GetSceneAt(i).name == scene); }
 
-    static Color32 hex(string h) { return Utils.HexToColor(h); }
-
     /// <summary>Speed skating: no discipline class, its racers and the pistol start it.</summary>
     static void speedSkating(GameBase gb) { GameScene.racers(gb); GameScene.pistol(gb); }
 
@@ -40,9 +38,9 @@ public class GameFlowTests
         Assert.True(screen.gameObject.activeInHierarchy);
         Assert.False(gb.scene.activeSelf);
         Assert.Equal("SKI FREESTYLE", screen.title.text);
-        Assert.Equal(hex("4177ff"), (Color32)screen.bg.color);
-        Assert.Equal(hex("f00052"), (Color32)screen.renderer.color);
-        Assert.Equal(hex("618dfc"), (Color32)screen.decoHolder.GetChild(0).GetComponent<SpriteRenderer>().color);
+        Assert.Equal(new Color32(0x41, 0x77, 0xff, 0xff), (Color32)screen.bg.color);
+        Assert.Equal(new Color32(0xf0, 0x00, 0x52, 0xff), (Color32)screen.renderer.color);
+        Assert.Equal(new Color32(0x61, 0x8d, 0xfc, 0xff), (Color32)screen.decoHolder.GetChild(0).GetComponent<SpriteRenderer>().color);
     }
 
     [Fact]
@@ -87,7 +85,7 @@ public class GameFlowTests
         TutorialBase tutorial = screen.tutorial;
         Assert.Equal("SPEED SKATING", screen.title.text);
         Assert.IsType<TutorialSpeedSkating>(tutorial);
-        Assert.Equal(hex("cd0651"), (Color32)tutorial.rendererList[0].color);
+        Assert.Equal(new Color32(0xcd, 0x06, 0x51, 0xff), (Color32)tutorial.rendererList[0].color);
         Assert.True(World.runUntil(() => tutorial.anim.currentState == "tab", 3f), "tutorial not playing");
         Assert.Equal("speedskating_04_running", tutorial.skeletonAnimation.state.GetCurrent(0).ToString());
 

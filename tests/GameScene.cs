@@ -228,7 +228,8 @@ public static class GameScene
     }
 
     /// <summary>The whole way in: first scene → start page → overview → the level button (Main.setNewGame
-    /// for a locked level) → the game's start screen with its start button enabled.</summary>
+    /// for a locked level) → the game's start screen, once Main.showUI has run: the opening has finished, the
+    /// game's buttons are up and the start button is enabled, as a player sees it before tapping.</summary>
     public static GameBase open(string gameName, Action<GameBase> addDiscipline = null)
     {
         World.startGame();
@@ -236,7 +237,7 @@ public static class GameScene
         World.openOverview();
         LevelButton b = World.levelButton(gameName)?.GetComponent<LevelButton>();
         if (b != null && b.unlocked) Host.tap(b.gameObject); else Main.instance.setNewGame(gameName);
-        Assert.True(World.runUntil(() => Main.instance.currentGameBase != null && startEnabled(Main.instance.currentGameBase)), gameName + " start screen not reached");
+        Assert.True(World.runUntil(() => Main.instance.currentGameBase != null && !Pinhole.instance.enabled && startEnabled(Main.instance.currentGameBase)), gameName + " start screen not reached");
         return Main.instance.currentGameBase;
     }
 

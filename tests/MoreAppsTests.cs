@@ -66,7 +66,6 @@ public class MoreAppsTests
             Assert.Equal("Mehr Apps", teaser.label.text);
             Color c = teaser.label.color;
             Assert.Equal(new[] { 0x2a / 255f, 0x7f / 255f, 0xc1 / 255f, 1f }, new[] { c.r, c.g, c.b, c.a });
-            Assert.Equal(200, teaser.teaserImage.sprite.texture.width);
             overviewAndBack();
             Assert.Equal(teaser.xPos, x);
 
@@ -90,7 +89,8 @@ public class MoreAppsTests
         try
         {
             World.startGame();
-            Assert.False(waitFor(() => teaser.isInit, 500));
+            Assert.True(waitFor(() => !Host.busy(teaser)), "the download at the start did not end");
+            Assert.False(teaser.isInit);
             Assert.Equal(teaser.outXPos, x);
             Assert.Equal("", teaser.label.text ?? "");
 

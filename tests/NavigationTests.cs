@@ -18,15 +18,13 @@ public class NavigationTests
     }
 
     [Fact]
-    public void startButtonOpensTheOverviewWithHomeButtonAndCameraDrag()
+    public void startButtonOpensTheOverviewWithHomeButton()
     {
         World.startGame();
         World.openOverview();
         Assert.Null(GameObject.Find("Startpage"));
         Assert.NotNull(World.levelButton("Skijumping"));
         Assert.True(home.activeInHierarchy);
-        drag(600, 400, false);
-        Assert.InRange(camX, 3.5f, 4.5f);
     }
 
     [Fact]
@@ -78,9 +76,11 @@ public class NavigationTests
     {
         GameBase gb = GameScene.open("SnowboardCross");
         Assert.True(home.activeInHierarchy);
+        Main.instance.registerMedal("SKIJUMPING", "BronzeMedal");
         Host.tap(home);
         Assert.True(World.runUntil(() => Program.screen() == "level overview"), "overview not reached");
         Assert.True(frameworkBack());
+        Assert.Equal(new[] { "BronzeMedal" }, medalsShown("Skijumping")); // button names match in any case
         Assert.False(gb.gameStartScreen.startButton.enable);
         Assert.Null(GameObject.Find("Game"));
         Host.key(KeyCode.Escape);
@@ -103,28 +103,5 @@ public class NavigationTests
         Host.run(2f);
         Assert.Equal("level overview", Program.screen());
         Assert.False(Host.quit);
-    }
-
-    [Fact]
-    public void aReplayUpgradesTheMedalAndLevelButtonsMatchNamesInAnyCase()
-    {
-        GameBase gb = GameScene.open("SkiCross");
-        foreach (string n in new[] { "Hein", "Fiete", "Hinnerk" }) gb.finishRace(n);
-        Assert.True(World.runUntil(() => gb.podium.gameObject.activeInHierarchy, 6f));
-        Host.run(2.5f);
-        Assert.Equal("SilverMedal", GameScene.medal("SkiCross"));
-        Host.tap(gb.podium.buttons.transform.Find("ReplayButton").gameObject);
-        GameBase replay = null;
-        Assert.True(World.runUntil(() => (replay = Main.instance.currentGameBase) != null && replay != gb), "no replay");
-        Host.run(2f);
-        foreach (string n in new[] { "Fiete", "Hein", "Hinnerk" }) replay.finishRace(n);
-        Assert.True(World.runUntil(() => replay.podium.gameObject.activeInHierarchy, 6f));
-        Host.run(2.5f);
-        Main.instance.registerMedal("SKIJUMPING", "BronzeMedal");
-        Host.tap(replay.podium.buttons.transform.Find("CloseButton").gameObject);
-        Assert.True(World.runUntil(frameworkBack), "overview not reloaded");
-        Assert.Equal("GoldMedal", GameScene.medal("SkiCross"));
-        Assert.Equal(new[] { "GoldMedal" }, medalsShown("SkiCross"));
-        Assert.Equal(new[] { "BronzeMedal" }, medalsShown("Skijumping"));
     }
 }

@@ -5,12 +5,10 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic;
-        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f;
 
         // First enabled camera on an active object, in creation order.
         public static Camera main { get { var l = Host.all<Camera>(); return l.Count > 0 ? l[0] : null; } }
-
-        public float aspect => Screen.height > 0 ? (float)Screen.width / Screen.height : 1f;
 
         // World units per pixel at depth z (vertical).
         float unitsPerPixel(float z) =>

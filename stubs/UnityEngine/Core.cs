@@ -46,7 +46,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -148,7 +147,6 @@ namespace UnityEngine
             Host.invokes.Add(new Host.Timed { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
         }
         public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == (object)this); }
-        public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -245,7 +243,6 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public void Reset() { }
     }
-    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
@@ -277,7 +274,7 @@ namespace UnityEngine
         public Vector2 position;
         public TouchPhase phase;
     }
-    public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, A, B, C, D, S, W, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0, Mouse1 }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -299,9 +296,9 @@ namespace UnityEngine
         public static int width = 1024, height = 768;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Afrikaans, Arabic, Chinese, Danish, Dutch, English, French, German, Italian, Japanese, Polish, Portuguese, Russian, Spanish, Swedish, Turkish, Unknown }
+    public enum SystemLanguage { English, German }
 
     public static class Application
     {
@@ -355,13 +352,11 @@ namespace UnityEngine
     {
         public static void Log(object message) { Host.write(message); }
         public static void LogError(object message) { Host.write("Error: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class SpaceAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     /// <summary>The host's side of the engine: it builds scenes, sets input and runs frames.</summary>
@@ -449,6 +444,9 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray()) call(mb, message, args);
         }
 
+        /// <summary>Whether a coroutine of this script is still running (waiting on a download, say).</summary>
+        public static bool busy(MonoBehaviour mb) { return coroutines.Any(c => c.owner == mb && !c.done); }
+
         public static List<T> all<T>()
         {
             var list = new List<T>();
@@ -522,8 +520,7 @@ namespace UnityEngine
                 IEnumerator e = c.stack.Peek();
                 if (!e.MoveNext()) { c.stack.Pop(); continue; }
                 object y = e.Current;
-                if (y is WaitForSeconds w) { float until = Time.time + w.seconds; c.waiting = () => Time.time < until; }
-                else if (y is CustomYieldInstruction ci) c.waiting = () => ci.keepWaiting;
+                if (y is CustomYieldInstruction ci) c.waiting = () => ci.keepWaiting;
                 else if (y is Coroutine other) c.waiting = () => !other.done;
                 else if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 return;
@@ -727,7 +724,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Additive }
     public struct Scene
     {
         public string name { get; internal set; }

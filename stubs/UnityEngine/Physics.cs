@@ -32,7 +32,7 @@ namespace UnityEngine
 
     public class PhysicMaterial { public float staticFriction = 0.6f, dynamicFriction = 0.6f; }
 
-    public struct JointMotor2D { public float motorSpeed, maxMotorTorque; }
+    public struct JointMotor2D { public float motorSpeed; }
     public class HingeJoint2D : Behaviour { public JointMotor2D motor; public bool useMotor; }
     public class WheelJoint2D : Behaviour { public JointMotor2D motor; }
 
@@ -41,16 +41,14 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Collision2D(Collider2D collider) { this.collider = collider; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
     }
-    public struct ContactPoint { public Vector3 point, normal; }
+    public struct ContactPoint { public Vector3 point; }
     public class Collision
     {
         public Collider collider;
         public ContactPoint[] contacts;
         public Collision(Collider collider, params ContactPoint[] contacts) { this.collider = collider; this.contacts = contacts; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
     }
 
@@ -84,26 +82,6 @@ namespace UnityEngine
         internal override float cast(float[] o, float[] d, Vector3 s, float[] n) =>
             Ray3.Ball(o, d, radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)), true, n);
     }
-    // Open polyline (points relative to offset); rays hit it from either side.
-    public class EdgeCollider2D : Collider2D
-    {
-        public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
-        internal override float cast(float[] o, float[] d, Vector3 s, float[] n)
-        {
-            float best = -1;
-            for (int i = 0; i + 1 < points.Length; i++)
-            {
-                float ax = points[i].x * s.x, ay = points[i].y * s.y, ex = points[i + 1].x * s.x - ax, ey = points[i + 1].y * s.y - ay;
-                float den = d[0] * ey - d[1] * ex, wx = ax - o[0], wy = ay - o[1];
-                if (Math.Abs(den) < 1e-9f) continue;
-                float t = (wx * ey - wy * ex) / den, k = (wx * d[1] - wy * d[0]) / den;
-                if (t < 0 || k < 0 || k > 1 || (best >= 0 && t >= best)) continue;
-                float len = MathF.Sqrt(ex * ex + ey * ey), sg = ey * d[0] - ex * d[1] > 0 ? 1 : -1;
-                best = t; n[0] = -ey / len * sg; n[1] = ex / len * sg;
-            }
-            return best;
-        }
-    }
 
     public abstract class Collider : Behaviour
     {
@@ -129,12 +107,6 @@ namespace UnityEngine
         public Vector3 size = new Vector3(1, 1, 1);
         internal override float cast(float[] o, float[] d, Vector3 s, float[] n) =>
             Ray3.Box(o, d, new[] { Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2, Math.Abs(size.z * s.z) / 2 }, false, n);
-    }
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        internal override float cast(float[] o, float[] d, Vector3 s, float[] n) =>
-            Ray3.Ball(o, d, radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))), false, n);
     }
 
     // Ray/shape math on centre-relative coordinates; d is unit length (or zero: a point query).

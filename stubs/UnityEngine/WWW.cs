@@ -1,6 +1,6 @@
 // Stand-in for Unity's legacy download class (UnityEngine.WWW): a real HTTP GET through HttpClient, which
 // honours http_proxy/HTTP_PROXY/no_proxy (loopback targets too, unless no_proxy lists them). Runs off the
-// frame loop; isDone turns true when finished; coroutines can `yield return` it.
+// frame loop; coroutines can `yield return` it until it has finished.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -32,7 +32,6 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone => done;
         public override bool keepWaiting => !done;
         public string error => done ? err : null;
         public byte[] bytes => done ? data : new byte[0];

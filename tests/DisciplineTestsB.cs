@@ -1,6 +1,7 @@
 // Ski cross, snowboard cross, cross-country skiing and speed skating: start button → play → finish order →
 // medal registered with Main → podium.
 using System.Collections.Generic;
+using System.Globalization;
 using Spine.Unity;
 using UnityEngine;
 using Xunit;
@@ -238,6 +239,9 @@ public class DisciplineTestsB
             finish = at("Finish", g.scene.transform, 60);
             finish.AddComponent<BoxCollider2D>().isTrigger = true;
         });
+        // A culture whose decimal separator is a comma still shows the time as mm:ss:hh.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GameScene.start(gb);
         Assert.True(World.runUntil(() => gb.gameEnable, 5f), "the race did not start");
         float start = Time.time, fieteAt = 0;
@@ -261,6 +265,7 @@ public class DisciplineTestsB
         }
         Assert.Equal(3, order.Count);
         Assert.Equal(fiete, order[0]);
+        CultureInfo.CurrentCulture = culture;
         string[] shown = gb.gameInterface.resultFieteLabel.text.Split(':');
         Assert.Equal((fieteAt - start).ToString("F2"), (int.Parse(shown[0]) * 60 + int.Parse(shown[1])) + "." + shown[2]);
         string second = hein.currentMotorSpeed > hinnerk.currentMotorSpeed ? "Hein" : "Hinnerk";

@@ -36,6 +36,12 @@ public class ScoringTests
         check(gb, "Luge", () => gb.setRaceResult("Luge", 100f, 15.2f, 16.1f, 17.3f), "Fiete,Hein,Hinnerk", "GoldMedal");
         check(gb, "Luge", () => gb.setRaceResult("Luge", 100f, 16.1f, 17.3f, 15.2f), "Hinnerk,Fiete,Hein", "SilverMedal");
         check(gb, "Luge", () => gb.setRaceResult("Luge", 100f, 18.4f, 16.1f, 17.3f), "Hein,Hinnerk,Fiete", "BronzeMedal");
+        // The race result panel ranks the times the same way.
+        GameInterface gi = gb.gameInterface;
+        gi.gameType = GameInterface.GameType.race;
+        gi.fieteTime = 15.2f; gi.heinTime = 16.1f; gi.hinnerkTime = 17.3f;
+        gi.setResult();
+        Assert.Equal("1. 2. 3.", gi.positionFieteLabel.text + " " + gi.positionHeinLabel.text + " " + gi.positionHinnerkLabel.text);
     }
 
     [Fact]
@@ -83,6 +89,8 @@ public class ScoringTests
         };
         check(gb, "SkiFreestyle", () => points(4, 1, 3), "Hinnerk,Hein,Fiete", "BronzeMedal");
         Assert.Equal(3, gb.fietePosition);
+        // A maximum that is no multiple of three: 7 of 10 is above two thirds.
+        check(gb, "SkiFreestyle", () => gi.setPoints(7, 10, "SkiFreestyle"), "Fiete,Hinnerk,Hein", "GoldMedal");
         check(gb, "SkiFreestyle", () => points(5, 4, 6), "Hein,Fiete,Hinnerk", "SilverMedal");
         check(gb, "SkiFreestyle", () => points(8, 4, 6), "Hein,Fiete,Hinnerk", "SilverMedal");
         check(gb, "SkiFreestyle", () => points(9, 7, 9), "Fiete,Hinnerk,Hein", "GoldMedal");

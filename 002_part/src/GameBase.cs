@@ -639,22 +639,22 @@ public class GameBase : MonoBehaviour {
 		times.Add (fieteResult);
 		times.Add (heinResult);
 		times.Add (hinnerkResult);
-		// Times are sorted ascending, so the lowest time wins. Equal times add every matching name
-		// again, so the list can hold more than three entries.
+		// Times are sorted ascending, so the lowest time wins. Each name is added once, at its
+		// first matching slot, so Fiete wins a tie.
 		times.Sort ();
 		int fieteIndex = 0;
 
 		for (int i = 0; i < times.Count; i++) {
 
-			if(fieteResult == times[i]){
+			if(fieteResult == times[i] && !runningInList.Contains ("Fiete")){
 				fieteIndex = i;
 				runningInList.Add ("Fiete");
 			}
-			if(heinResult == times[i]){
+			if(heinResult == times[i] && !runningInList.Contains ("Hein")){
 				runningInList.Add ("Hein");
 			}	
 
-			if(hinnerkResult == times[i]){
+			if(hinnerkResult == times[i] && !runningInList.Contains ("Hinnerk")){
 				runningInList.Add ("Hinnerk");
 			}	
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Results overlay for one mini-game; gameType decides which of the prepare, start and result
@@ -398,18 +399,17 @@ public class GameInterface : MonoBehaviour
 
             sorter.Sort();
 
-            // Ascending sort here too, so in race the longest time gets position 0 and the
-            // shortest gets the last place.
+            // Ascending sort, so in race the shortest time gets position 0.
             for (int i = 0; i < sorter.Count; i++)
             {
                 if (fieteTime == sorter[i])
-                    fietePosition = (sorter.Count - 1) - i;
+                    fietePosition = i;
 
                 if (hinnerkTime == sorter[i])
-                    hinnerkPosition = (sorter.Count - 1) - i;
+                    hinnerkPosition = i;
 
                 if (heinTime == sorter[i])
-                    heinPosition = (sorter.Count - 1) - i;
+                    heinPosition = i;
 
                 positionFieteLabel.text = (fietePosition + 1).ToString() + ".";
                 positionHeinLabel.text = (heinPosition + 1).ToString() + ".";
@@ -638,12 +638,11 @@ public class GameInterface : MonoBehaviour
         {
             fietePosition = 2;
         }
-        else if (points >= max - (max / 3) + 1)
+        else if (points >= ((max / 3) * 2) + 1)
         {
             fietePosition = 1;
         }
 
-        // Defaults to gold; if no branch sets a position, the previous fietePosition decides.
         string medal = "GoldMedal";
         // runningInList is filled in podium order, first entry on top, placing Fiete at his medal
         // rank.
@@ -752,10 +751,9 @@ public class GameInterface : MonoBehaviour
     /// </summary>
     private string convertTimeToString(string timeString, Text label)
     {
-        string[] sections = timeString.Split('.');
+        // Splits on the current culture's decimal separator, the one ToString("F2") wrote.
+        string[] sections = timeString.Split(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray());
 
-        // Parses with the current culture; the split on '.' needs a culture whose decimal
-        // separator is a dot.
         int onlySeconds = Int32.Parse(sections[0]);
 
         // Integer division happens before the float conversion, so minutes are already whole.

@@ -92,9 +92,9 @@ public class MoreAppsButton : MonoBehaviour, IPointerDownHandler {
              }
 
             string tempLan = LanguageConverter.convertLan(Application.systemLanguage.ToString().ToLower());
-            // Falls back to "en" when the device language has no node in the first child of the
-            // root.
-            XmlNode tempNode = xmlData.ChildNodes[0].ChildNodes[0].SelectSingleNode(tempLan);
+            // Falls back to "en" when the device language has no node in the selected teaser
+            // node.
+            XmlNode tempNode = xmlData.ChildNodes[0].SelectSingleNode(teaserNodeName).SelectSingleNode(tempLan);
 
             if (tempNode == null)
             {
@@ -135,9 +135,10 @@ public class MoreAppsButton : MonoBehaviour, IPointerDownHandler {
         if (www.error == null || www.error == "")
         {
 
-            Texture2D thumbnail = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGBA32, false);
+            // Each read of www.texture makes a new texture, so it is read once.
+            Texture2D thumbnail = www.texture;
             Rect rect = new Rect(0, 0, thumbnail.width, thumbnail.height);
-            teaserImage.sprite = Sprite.Create(www.texture, rect, new Vector2(0, 0), 100.0f);
+            teaserImage.sprite = Sprite.Create(thumbnail, rect, new Vector2(0, 0), 100.0f);
 
             // Only a successful image load marks the teaser ready; show waits for it.
             isInit = true;

@@ -44,9 +44,10 @@ public class MoreAppsButtonBackup : ButtonBase {
         if (www.error == null || www.error == "")
         {
 
-            Texture2D thumbnail = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGBA32, false);
+            // Each read of www.texture makes a new texture, so it is read once.
+            Texture2D thumbnail = www.texture;
             Rect rect = new Rect(0, 0, thumbnail.width, thumbnail.height);
-            teaserImage.sprite = Sprite.Create(www.texture, rect, new Vector2(0, 0), 100.0f);
+            teaserImage.sprite = Sprite.Create(thumbnail, rect, new Vector2(0, 0), 100.0f);
 
         }
 

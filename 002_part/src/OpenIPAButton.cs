@@ -33,6 +33,8 @@ public class OpenIPAButton : ButtonBase, IPointerDownHandler, IPointerUpHandler,
         if (location == locations.startpage)
         {
             callback = openOnStartpage;
+            // OnEnable ran before faceStartPosition was set, so the bob starts again from it.
+            tweenStartpageButton();
         }
         else
         {

@@ -341,7 +341,7 @@ public class DisciplineTestsA
         Archery a = archery = GameScene.add<Archery>("Archery", s);
         a.gameBase = gb;
         a.gameObject.AddComponent<BoxCollider2D>();
-        a.indicator = GameScene.add<ArcheryIndicator>("Indicator", s);
+        a.indicator = GameScene.add<ArcheryIndicator>("Indicator", at("Canvas", s, 3).transform);
         a.indicator.arrow = GameScene.add<Image>("Arrow", a.indicator.transform);
         a.indicator.line = GameScene.add<Image>("Line", a.indicator.transform);
         a.shotHolder = at("ShotHolder", s, -6).transform;
@@ -412,6 +412,8 @@ public class DisciplineTestsA
         GameBase gb = archeryRound(4, "20", "16", "04", "05", "02");
         Assert.Equal("20", archery.labelFiete.text);
         Assert.True(archery.signFiete.activeSelf);
+        // On a canvas at world x 3 the arrow (start local x 0) still sits at the line's end.
+        Assert.Equal(50 + archery.indicator.line.rectTransform.sizeDelta.x, archery.indicator.arrow.transform.localPosition.x, 3);
         GameScene.podiumShows(gb, "Archery", "GoldMedal", "Fiete", "Hein", "Hinnerk");
     }
 

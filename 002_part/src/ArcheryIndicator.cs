@@ -13,7 +13,7 @@ public class ArcheryIndicator : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		defaultArrowPos = arrow.transform.position;
+		defaultArrowPos = arrow.transform.localPosition;
 		defaultLineWidth = line.rectTransform.rect.width;
 		hideIndicator();
 	}

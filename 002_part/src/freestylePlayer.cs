@@ -653,6 +653,7 @@ public class FreestylePlayer : MonoBehaviour
             }
             else if(hit.distance >= 0.5f && hit.distance <= 1f)
             {
+                onTrack = false;
                 betweenTracks = true;
                 betweenTracksValue = Utils.convertRange(0.5f,1f, 0f, 1f, hit.distance);
             }

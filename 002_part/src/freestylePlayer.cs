@@ -398,6 +398,9 @@ public class FreestylePlayer : MonoBehaviour
 
 	public void setLanding()
 	{
+		// A trick's pending return to the jump idle loop must not replace the landing; its speed reset still applies.
+		LeanTween.cancel(gameObject);
+		anim.timeScale = 1;
 		particle.Play();
 		anim.state.SetAnimation(0, "ski_freestyle_08_landing", false);
 		body.gravityScale = defaultGravity;

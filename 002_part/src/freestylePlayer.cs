@@ -398,6 +398,9 @@ public class FreestylePlayer : MonoBehaviour
 
 	public void setLanding()
 	{
+		// A trick's pending return to the jump idle loop must not replace the landing; its speed reset still applies.
+		LeanTween.cancel(gameObject);
+		anim.timeScale = 1;
 		particle.Play();
 		anim.state.SetAnimation(0, "ski_freestyle_08_landing", false);
 		body.gravityScale = defaultGravity;
@@ -653,6 +656,7 @@ public class FreestylePlayer : MonoBehaviour
             }
             else if(hit.distance >= 0.5f && hit.distance <= 1f)
             {
+                onTrack = false;
                 betweenTracks = true;
                 betweenTracksValue = Utils.convertRange(0.5f,1f, 0f, 1f, hit.distance);
             }

@@ -172,6 +172,16 @@ public class DisciplineTestsD
     {
         SkiSlalom ss = slalomRun(0, -800);
         GameInterface gi = ss.gameInterface;
+        SkiSlalomPlayer p = ss.player;
+        // The start animation plays; a hard drag left stops at 80 degrees (280), as the right one at 80; a drag back straightens.
+        slide(p, () => false, 0.5f);
+        Assert.True(p.skeletonAnimation.state.GetCurrent(0).TrackTime > 0.4f, "start animation frozen");
+        press(mid);
+        for (int i = 0; i <= 8; i++) press(mid - new Vector3(1 + 600 * i, 0, 0));
+        Assert.Equal(280f, p.triggerBody.transform.eulerAngles.z, 3);
+        Vector3 back = mid - new Vector3(4800, 0, 0);
+        for (int i = 0; i <= 4; i++) press(back + new Vector3(1000 * i, 0, 0));
+        release(back + new Vector3(4000, 0, 0));
         Assert.True(slide(ss.player, () => ss.player.transform.position.y < -11, 5f), "skier did not pass the gate");
         Assert.Equal(0f, penalty(gi));
         Assert.True(slide(ss.player, () => ss.finished, 45f), "skier did not finish");
@@ -289,7 +299,9 @@ public class DisciplineTestsD
         Assert.True(slide(ss.player, () => ss.player.transform.position.y < -11, 5f), "skier did not pass the gate");
         Assert.Equal(1f, penalty(gi));
         Assert.True(slide(ss.player, () => ss.player.state == SkiSlalomPlayer.State.decelerate, 5f), "finish not reached");
-        float shown = gi.fieteTime, atFinish = Time.time - gi.startTime;
+        float shown = gi.fieteTime, atFinish = Time.time - gi.startTime, v = ss.player.triggerBody.velocity.magnitude;
+        slide(ss.player, () => false, 0.5f);
+        Assert.True(ss.player.triggerBody.velocity.magnitude < v * 0.75f, "no braking after the finish line");
         Assert.True(slide(ss.player, () => ss.finished, 3f), "skier did not stop");
         Assert.Equal(shown, gi.fieteTime);
         Assert.Equal(atFinish + 1f, gi.fieteTime, 3);

@@ -167,6 +167,7 @@ public class SkiSlalomPlayer : MonoBehaviour
                 // Eases the speed from the current downhill velocity to zero over 1 s, then stops.
                 LeanTween.value(gameObject, triggerBody.velocity.y, 0f, 1f).setOnUpdate((float val) => {
                     currentSpeed = val;
+                    triggerBody.velocity = new Vector2(0f, currentSpeed);
                 }).setOnComplete(()=>
                 {
                     setState(State.stop);
@@ -238,12 +239,14 @@ public class SkiSlalomPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Turn frames are posed only in the active states (start, drive, driveLeft, driveRight).
+    /// Turn frames are posed only in the active states (drive, driveLeft, driveRight); start plays
+    /// its own animation.
     /// </summary>
     void Update()
     {
         if (state != State.waiting &&
             state != State.prepare &&
+            state != State.start &&
             state != State.decelerate &&
             state != State.stop &&
             state != State.reset)
@@ -289,15 +292,15 @@ public class SkiSlalomPlayer : MonoBehaviour
                     // 0.008 degrees per pixel.
                     float zRotation = triggerBody.transform.eulerAngles.z + distance * 0.008f;
                     // Euler z lies in 0..360, so this keeps the heading within 80 degrees either
-                    // side of straight (0..80 or 270..360).
+                    // side of straight (0..80 or 280..360).
                     if (zRotation > 80f && zRotation < 180)
                     {
                         zRotation = 80f;
                     }
 
-                    if (zRotation < 270 && zRotation > 180)
+                    if (zRotation < 280 && zRotation > 180)
                     {
-                        zRotation = 270;
+                        zRotation = 280;
                     }
 
                     Vector3 rotation = new Vector3(0, 0, zRotation);

@@ -423,9 +423,9 @@ public class AlpinCrossPlayer : MonoBehaviour
             {
                 jumpDirection = JumpDirection.down;
                 Sound airLoop = SoundFX.getSound("airLoop", "SFX");
-                if (airLoop)
+                if (airLoop && !isRival)
                 {
-                    // While falling, the air loop's pitch drops by 0.0025 per frame but stays
+                    // While the player falls, the air loop's pitch drops by 0.0025 per frame but stays
                     // above 0.5.
                     if (airLoop.sound.isPlaying && airLoop.sound.pitch - 0.0025f > 0.5f)
                     {

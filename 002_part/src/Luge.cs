@@ -240,7 +240,7 @@ public class Luge : MonoBehaviour {
 		
           lastTouchPos = currentTouchPos;
           Vector3 newBodyRotation = new Vector3(0,0, bodyRotation/50);
-          rotateTransform(assetsHolder, newBodyRotation, assetsHolder.localEulerAngles, 1.1f);
+          rotateTransform(assetsHolder, assetsHolder.localEulerAngles, newBodyRotation, 1.1f);
 
           // A gap of more than 2 units between the current and the target offset picks the lean
           // animation.

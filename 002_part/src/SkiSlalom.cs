@@ -124,7 +124,7 @@ public class SkiSlalom : MonoBehaviour
         {
             onTouchMoved(touch.position);
         }
-        else if (touch.phase == TouchPhase.Ended)
+        else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
         {
             onTouchRelease(touch.position);
         }

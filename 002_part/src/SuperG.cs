@@ -117,8 +117,9 @@ public class SuperG : MonoBehaviour
         // add first piste part
         setNextID();
         // The first piece is always parts[1] with its jump hidden, so the race never opens with a
-        // jump. parts needs at least two entries.
+        // jump; its index is recorded so the next draw avoids it. parts needs at least two entries.
         GameObject firstPart = GameObject.Instantiate(parts[1]);
+        lastPartID = 1;
         firstPart.transform.SetParent(piste);
         firstPart.transform.localPosition = new Vector3(0, 0, nextPartPos);
         frontPart = firstPart.GetComponent<SuperGPiste>();

@@ -107,6 +107,28 @@ public class GameFlowTests
         Assert.True(loaded("Framework"));
     }
 
+    /// <summary>Closing the start screen stops each looping demo; the ice hockey overlay plays with short slides.</summary>
+    [Fact]
+    public void aStoppedTutorialDemoStaysStill()
+    {
+        Spine.Animation.placeholderDuration = 0.5f; // clips shorter than the ice hockey overlay's 0.8 s
+        try
+        {
+            foreach (string game in new[] { "Biathlon", "IceHockey", "SkiSlalom", "SpeedSkating", "Luge", "SuperG", "SkiFreestyle", "Skijumping", "SkiCross" })
+            {
+                TutorialBase t = GameScene.standalone(game, GameScene.racers).gameStartScreen.tutorial;
+                Host.run(7.3f);
+                if (t is TutorialIceHockey) Assert.Equal("IceHockey", t.anim.currentState);
+                t.stopTutorial();
+                Host.run(2.1f);
+                Vector3 at = t.skeletonHolder.transform.localPosition;
+                Host.run(6f);
+                Assert.True(t.anim.currentState == "tabDefault" && t.skeletonAnimation.state.GetCurrent(0) == null && t.skeletonHolder.transform.localPosition == at, game);
+            }
+        }
+        finally { Spine.Animation.placeholderDuration = 1f; }
+    }
+
     [Fact]
     public void podiumPlacesFollowTheFinishOrder()
     {

@@ -43,9 +43,8 @@ public class TutorialBase : MonoBehaviour
         if(hand)
         {
             handPos = hand.transform.localPosition;
-            // Parks the hand 6 units below that spot, reusing local x, y and z as a world
-            // position, so the hand can slide in.
-            hand.transform.position = new Vector3(hand.transform.localPosition.x, hand.transform.localPosition.y - 6, hand.transform.localPosition.z);
+            // Parks the hand 6 units below that spot, so the hand can slide in.
+            hand.transform.localPosition = new Vector3(hand.transform.localPosition.x, hand.transform.localPosition.y - 6, hand.transform.localPosition.z);
         }
 
         if(skeletonHolder)

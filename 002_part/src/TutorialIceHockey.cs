@@ -18,10 +18,11 @@ public class TutorialIceHockey : TutorialBase
         SoundFX.playSound("atmo", "SFX");
         SoundFX.fadeToVolume(oldVolume, 0.5f, "atmo", "SFX");
 
-        // The slide loop starts at once; the Animator overlay follows 0.8 s later.
+        // The slide loop starts at once; the Animator overlay follows 0.8 s later, on an Invoke
+        // timer, so the slides' LeanTween.cancel does not drop it when a slide is shorter.
         swipeToLeft();
 
-        LeanTween.delayedCall(gameObject, 0.8f, startAnimition);
+        Invoke("startAnimition", 0.8f);
       
     }
 
@@ -40,8 +41,7 @@ public class TutorialIceHockey : TutorialBase
 
     private void swipeToLeft()
     {
-        // Clears pending calls on this object so only one left/right chain stays alive, which also
-        // drops the pending startAnimition if a slide comes first.
+        // Clears pending calls on this object so only one left/right chain stays alive.
         LeanTween.cancel(gameObject);
         skeletonAnimation.state.SetAnimation(0, "slide_left", false);
         float time = skeletonAnimation.skeleton.Data.FindAnimation("slide_left").Duration;
@@ -59,6 +59,9 @@ public class TutorialIceHockey : TutorialBase
 
     public override void stopTutorial()
     {
+        // Cancels the pending overlay and slide calls; isStopped alone does not halt them.
+        CancelInvoke();
+        LeanTween.cancel(gameObject);
         isStopped = true;
 
         SoundFX.stopSound("tap", "GUISounds");

@@ -60,9 +60,10 @@ public class TutorialLuge : TutorialBase
     private void swipeUp()
     {
         anim.Play("swipeUp");
-        // Climbs 3.2, twice the first swipe's 1.6, matching swipeDown's 3.2 drop so later cycles
-        // go back and forth over the same span.
-        LeanTween.moveLocalY(skeletonHolder, skeletonHolder.transform.position.y + 3.2f, 1.5f).setEase(LeanTweenType.easeInOutSine).setDelay(0.5f);
+        // Climbs to 1.6 above the rest spot, where the first swipe ends, taken from skeletonPos
+        // because swipeDown's move is still running now, so later cycles go back and forth over the
+        // same span.
+        LeanTween.moveLocalY(skeletonHolder, skeletonPos.y + 1.6f, 1.5f).setEase(LeanTweenType.easeInOutSine).setDelay(0.5f);
         LeanTween.rotateZ(skeletonHolder, 25, 0.8f).setEase(LeanTweenType.easeInOutSine).setDelay(0.4f).setOnComplete(resetVerticalSwipe);
         LeanTween.delayedCall(this.gameObject, 2.45f, swipeDown);
         skeletonAnimation.state.SetAnimation(0, "03_idle_right", false);
@@ -90,6 +91,8 @@ public class TutorialLuge : TutorialBase
 
     public override void stopTutorial()
     {
+        // Cancels the loop's pending delayed calls on this object, which isStopped does not halt.
+        LeanTween.cancel(gameObject);
         isStopped = true;
         SoundFX.stopSound("tap", "GUISounds");
         SoundFX.stopSound("moving", "SFX");

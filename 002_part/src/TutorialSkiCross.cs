@@ -40,8 +40,7 @@ public class TutorialSkiCross : TutorialBase
         skeletonAnimation.state.SetAnimation(0, "ski_cross_05_jump", true);
         anim.Play("slowTab");
         Invoke("stopTab", 0.5f);
-        // Both stopTab calls land at 0.5 s; CancelInvoke in stopTutorial stops only the Invoke
-        // one.
+        // Both stopTab calls land at 0.5 s; stopTutorial cancels both.
         LeanTween.delayedCall(gameObject, 0.5f, stopTab);
 
         // Rises to local y -2 in 0.3 s, then drops to -4.25 in 0.3 s; -4.25 is taken as the ground
@@ -64,6 +63,9 @@ public class TutorialSkiCross : TutorialBase
     public override void stopTutorial()
     {
         CancelInvoke();
+        // Cancels the pending delayed calls and the jump arc, whose end would start the loop again.
+        LeanTween.cancel(gameObject);
+        LeanTween.cancel(skeletonHolder);
         isStopped = true;
         SoundFX.stopSound("tap", "GUISounds");
         anim.Play("tabDefault");

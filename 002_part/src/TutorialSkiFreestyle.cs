@@ -110,6 +110,8 @@ public class TutorialSkiFreestyle : TutorialBase
     public override void stopTutorial()
     {
         CancelInvoke();
+        // Cancels the loop's pending delayed calls on this object, which isStopped does not halt.
+        LeanTween.cancel(gameObject);
         isStopped = true;
 
         SoundFX.stopSound("tap", "GUISounds");

@@ -93,6 +93,8 @@ public class TutorialSkijumping : TutorialBase
     public override void stopTutorial()
     {
         CancelInvoke();
+        // Cancels the loop's pending delayed calls on this object, which isStopped does not halt.
+        LeanTween.cancel(gameObject);
         isStopped = true;
         SoundFX.stopSound("tap", "GUISounds");
         anim.Play("tabDefault");

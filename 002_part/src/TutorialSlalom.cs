@@ -51,6 +51,8 @@ public class TutorialSlalom : TutorialBase
 
     public override void stopTutorial()
     {
+        // Cancels the loop's pending delayed calls on this object, which isStopped does not halt.
+        LeanTween.cancel(gameObject);
         isStopped = true;
         SoundFX.stopSound("tap", "GUISounds");
         SoundFX.stopSound("moving", "SFX");

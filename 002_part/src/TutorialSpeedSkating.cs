@@ -49,6 +49,8 @@ public class TutorialSpeedSkating : TutorialBase
 
     public override void stopTutorial()
     {
+        // Cancels the loop's pending delayed calls on this object, which isStopped does not halt.
+        LeanTween.cancel(gameObject);
         isStopped = true;
         SoundFX.stopSound("tap", "GUISounds");
         anim.Play("tabDefault");

@@ -223,6 +223,12 @@ public class DisciplineTestsC
         until(() => b.player.state != BState.shooting, 3f, "race not resumed");
         about(1.5f + 0.3f, Time.time - last);
         Assert.False(b.shootingRange.penaltyCounter.activeSelf);
+
+        // At a second range Hein starts again with no misses shown.
+        box("RangeSplit2", b.gameBase.scene.transform, 0, -20, 1, 1).AddComponent<SplitTimeCollider>().state = SplitTimeCollider.State.shootingRange;
+        pass(hein, 80, "shootingRangeTrigger", "RangeSplit2");
+        Assert.Equal(BState.shooting, hein.state);
+        Assert.Equal(0, misses());
     }
 
     // ---- Curling
@@ -234,7 +240,7 @@ public class DisciplineTestsC
         c.gameBase = gb;
         c.shotHolder = at("ShotHolder", s).transform;
         c.target = at("Target", s, 5).transform;
-        CurlingIndicator ind = c.indicator = add<CurlingIndicator>("Indicator", s);
+        CurlingIndicator ind = c.indicator = add<CurlingIndicator>("Indicator", s, 3);
         ind.arrow = add<Image>("Arrow", ind.transform); ind.line = add<Image>("Line", ind.transform);
         c.allCurles = new List<Curle>();
         foreach (string n in names)
@@ -299,6 +305,8 @@ public class DisciplineTestsC
         Assert.False(c.indicator.gameObject.activeSelf);
         // A short pull back: a soft shot that stops short of the house.
         drag(c, -12);
+        // The arrow sits at the end of the line drawn from the indicator (placed at world x 3).
+        about(50 + c.indicator.line.rectTransform.sizeDelta.x, c.indicator.arrow.transform.localPosition.x);
         glide(first);
         // Hein and Hinnerk shoot on their own, in turn, each with his second stone.
         step(2);
@@ -309,6 +317,9 @@ public class DisciplineTestsC
         glide(c.hinnerkCurles[1]);
         until(() => c.fiete.sittingPos.activeInHierarchy && c.fiete.transform.parent == c.fieteCurles[1].transform, 5f, "Fiete's second turn");
 
+        // A tap with no drag before a frame throws nothing, in his second turn as in his first.
+        Host.pointerDown(c.gameObject); Host.pointerUp(c.gameObject); step(10);
+        Assert.Equal(Vector2.zero, c.fieteCurles[1].body.velocity);
         // Fiete places his last stone between the two rivals' nearest stones (a pull of 50 px a unit).
         float dHein = best(c, c.heinCurles), dHinnerk = best(c, c.hinnerkCurles);
         Assert.True(Math.Abs(dHein - dHinnerk) > 0.5f && Math.Min(dHein, dHinnerk) < best(c, c.fieteCurles));

@@ -31,7 +31,7 @@ public class BiathlonResultPanel : MonoBehaviour
 		LeanTween.value(gameObject, rectTrans.anchoredPosition.x, 0, 0.5f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(
 			(float val) => 
 			{
-				rectTrans.anchoredPosition = new Vector2(rectTrans.anchoredPosition.x, val);
+				rectTrans.anchoredPosition = new Vector2(val, rectTrans.anchoredPosition.y);
 			});
 	}
 	public void fadeOut()
@@ -41,7 +41,7 @@ public class BiathlonResultPanel : MonoBehaviour
 		LeanTween.value(gameObject, rectTrans.anchoredPosition.x, defaultPosition.x, 0.5f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(
 			(float val) => 
 			{
-				rectTrans.anchoredPosition = new Vector2(rectTrans.anchoredPosition.x, val);
+				rectTrans.anchoredPosition = new Vector2(val, rectTrans.anchoredPosition.y);
 			});
 	}
 

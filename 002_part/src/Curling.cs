@@ -260,6 +260,8 @@ public class Curling : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
             {
                 startShot();
                 indicator.gameObject.SetActive(false);
+                setToPosition = false;
+                throwAway = false;
             }
             else
             {

@@ -14,7 +14,7 @@ public class CurlingIndicator : MonoBehaviour
     // Use this for initialization
     private void Start ()
     {
-        defaultArrowPos = arrow.transform.position;
+        defaultArrowPos = arrow.transform.localPosition;
         defaultLineWidth = line.rectTransform.rect.width;
         hideIndicator();
     }

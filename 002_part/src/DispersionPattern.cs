@@ -54,6 +54,10 @@ public class DispersionPattern : MonoBehaviour
 		{
 			st.prepare();
 		}
+		foreach(GameObject go in errors)
+		{
+			go.SetActive(false);
+		}
 
 		startShot();
 	}

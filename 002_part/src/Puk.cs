@@ -130,6 +130,7 @@ public class Puk : MonoBehaviour
     private void TouchBegan(Vector3 screenTouchPosition)
     {
         touchBegan = true;
+        movable = false;
         startTouchPos = Utils.getTouchPos(screenTouchPosition);
 
         RaycastHit hit;

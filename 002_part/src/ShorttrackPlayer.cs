@@ -89,9 +89,8 @@ public class ShorttrackPlayer : MonoBehaviour {
 
   public void setAutoStart (){
     float offSet = Random.Range(0.15f, 0.6f);
-    // Start is also set right away, and set again after a random 0.15 to 0.6 s delay.
+    // Start is set after a random 0.15 to 0.6 s delay, so the rivals do not start together.
     LeanTween.delayedCall(this.gameObject, offSet, startAutoMove);
-    startAutoMove();
   }
 
   private void startAutoMove (){

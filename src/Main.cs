@@ -623,13 +623,11 @@ public class Main : MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            GameObject obj = GameObject.Find("progressbar");
+            GameObject progressbarObject = GameObject.Find("progressbar");
             // Back acts only while a "progressbar" object exists and its x is not exactly 0.
-            if(obj)
+            if(progressbarObject)
             {
-                Vector3 pos = obj.transform.position;
-
-                if (!pos.x.Equals(0f))
+                if (!progressbarObject.transform.position.x.Equals(0f))
                 {
                     print("*******");
                     stepBack();

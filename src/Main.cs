@@ -233,7 +233,7 @@ public class Main : MonoBehaviour {
         CancelInvoke();
 
         // Queued after cancelAll, so this camera reset is not cancelled with the other tweens.
-        LeanTween.delayedCall(0.6f, setCameraOrthografic);
+        LeanTween.delayedCall(0.6f, setCameraPerspective);
 
         if (currentPanelName == "levelOverview")
         {
@@ -268,7 +268,7 @@ public class Main : MonoBehaviour {
 
 
 
-    void setCameraOrthografic()
+    void setCameraPerspective()
     {
         Camera.main.orthographic = false;
         Camera.main.fieldOfView = 75;

@@ -91,14 +91,14 @@ public class MoreAppsButton : MonoBehaviour, IPointerDownHandler {
                     }
              }
 
-            string tempLan = LanguageConverter.convertLan(Application.systemLanguage.ToString().ToLower());
+            string languageCode = LanguageConverter.convertLan(Application.systemLanguage.ToString().ToLower());
             // Falls back to "en" when the device language has no node in the selected teaser
             // node.
-            XmlNode tempNode = xmlData.ChildNodes[0].SelectSingleNode(teaserNodeName).SelectSingleNode(tempLan);
+            XmlNode languageNode = xmlData.ChildNodes[0].SelectSingleNode(teaserNodeName).SelectSingleNode(languageCode);
 
-            if (tempNode == null)
+            if (languageNode == null)
             {
-                tempLan = "en";
+                languageCode = "en";
             }
 
             foreach (XmlAttribute att in xmlData.ChildNodes[0].SelectSingleNode(teaserNodeName).Attributes)
@@ -117,7 +117,7 @@ public class MoreAppsButton : MonoBehaviour, IPointerDownHandler {
 
             }
 
-            labelText = xmlData.ChildNodes[0].SelectSingleNode(teaserNodeName).SelectSingleNode(tempLan).InnerText.ToString();
+            labelText = xmlData.ChildNodes[0].SelectSingleNode(teaserNodeName).SelectSingleNode(languageCode).InnerText.ToString();
 
             // Label colour comes from the hex string in labelColor.
             label.color = Utils.HexToColor(colorString);

@@ -8,8 +8,8 @@ public class Duck : MonoBehaviour {
 	float id;
 	
 	// Use this for initialization
-	public void startAnimation (float num) {
-		id = num;
+	public void startAnimation (float splashId) {
+		id = splashId;
 		LeanTween.delayedCall(gameObject, 0.8f, playAnimation);
 	}
 

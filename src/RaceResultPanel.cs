@@ -86,7 +86,6 @@ public class RaceResultPanel : MonoBehaviour {
 			float hinnerkIndex = 0;
 
 			for (int i = 0; i < times.Count; i++) {
-				float num = times [i];
 				int position = i + 1;
 				if (times [i] == timeFiete) {
 					positionFiete.text = position.ToString() + ".";

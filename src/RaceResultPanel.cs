@@ -135,20 +135,20 @@ public class RaceResultPanel : MonoBehaviour {
 	void convertTimeToString (string timeString, Text label) {
 		string[] split = timeString.Split ('.');
 
-		int value = int.Parse (split[0]);
+		int totalSeconds = int.Parse (split[0]);
 
-		float div = value / 60;
-		int divInt = (int)div;
+		float minutesFloat = totalSeconds / 60;
+		int minutes = (int)minutesFloat;
 
-		string minString = divInt.ToString();
-		if (divInt < 10) {
-			minString = divInt.ToString();
+		string minString = minutes.ToString();
+		if (minutes < 10) {
+			minString = minutes.ToString();
 		}
 
-		int rest = value - (60 * divInt);
-		string secString = rest.ToString();
-		if (rest < 10) {
-			secString = rest.ToString();
+		int restSeconds = totalSeconds - (60 * minutes);
+		string secString = restSeconds.ToString();
+		if (restSeconds < 10) {
+			secString = restSeconds.ToString();
 		}
 
 		label.text = secString + ":" + split [1];

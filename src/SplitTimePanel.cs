@@ -37,12 +37,12 @@ public class SplitTimePanel : MonoBehaviour
             int position = 3;
             float posX = player.transform.position.x;
 
-            foreach (BiathlonPlayer player1 in playerList)
+            foreach (BiathlonPlayer otherPlayer in playerList)
             {
-                if (player1 != player)
+                if (otherPlayer != player)
                 {
-                    float posX2 = player1.transform.position.x;
-                    if (posX > posX2)
+                    float otherPosX = otherPlayer.transform.position.x;
+                    if (posX > otherPosX)
                         position--;
                 }
             }

@@ -232,7 +232,7 @@ public class GameInterface : MonoBehaviour
                 }
 
                 // F2 always gives two decimals, e.g. 75.4 becomes "75.40", which
-                // convertTimeToString needs for its split on '.'.
+                // convertTimeToString needs for its split on the decimal separator.
                 this.convertTimeToString(hinnerkTime.ToString("F2"), predefinedHinnerkResultLabel);
                 this.convertTimeToString(heinTime.ToString("F2"), predefinedHeinResultLabel);
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class TutorialSkiFreestyle : TutorialBase
 {
 
-    private int ran;
+    private int trickIndex;
 
     public override void init()
     {
@@ -23,38 +23,38 @@ public class TutorialSkiFreestyle : TutorialBase
     {
         if (!isStopped)
         {
-            ran = 0;
-            setHighDivingTrick();
+            trickIndex = 0;
+            setFreestyleTrick();
         }
     }
 
-    private void setHighDivingTrick()
+    private void setFreestyleTrick()
     {
         // Resets the hand to its default state before picking the swipe for this trick.
         anim.Play("swipeDefault");
 
-        if (ran == 0)
+        if (trickIndex == 0)
         {
             anim.Play("swipeLeft");
         }
-        else if (ran == 1)
+        else if (trickIndex == 1)
         {
             anim.Play("swipeRight");
         }
-        else if (ran == 2)
+        else if (trickIndex == 2)
         {
             anim.Play("swipeUp");
         }
-        else if (ran == 3)
+        else if (trickIndex == 3)
         {
             anim.Play("swipeDown");
         }
 
         float time = 0;
 
-        // ran 0 to 3 picks the trick and its playback speed: roll at 2x, hook at 3x, the others at
+        // trickIndex 0 to 3 picks the trick and its playback speed: roll at 2x, hook at 3x, the others at
         // 1x.
-        if (ran == 0)
+        if (trickIndex == 0)
         {
             skeletonAnimation.timeScale = 2f;
             skeletonAnimation.state.SetAnimation(0, "ski_freestyle_07_jump_roll_backwards", false);
@@ -62,19 +62,19 @@ public class TutorialSkiFreestyle : TutorialBase
             // and 1.2 s delays.
             time = skeletonAnimation.skeleton.Data.FindAnimation("ski_freestyle_07_jump_roll_backwards").Duration;
         }
-        else if (ran == 1)
+        else if (trickIndex == 1)
         {
             skeletonAnimation.timeScale = 1f;
             skeletonAnimation.state.SetAnimation(0, "ski_freestyle_07_jump_slato", false);
             time = skeletonAnimation.skeleton.Data.FindAnimation("ski_freestyle_07_jump_slato").Duration;
         }
-        else if (ran == 2)
+        else if (trickIndex == 2)
         {
             skeletonAnimation.timeScale = 3f;
             skeletonAnimation.state.SetAnimation(0, "ski_freestyle_07_jump_hook", false);
             time = skeletonAnimation.skeleton.Data.FindAnimation("ski_freestyle_07_jump_hook").Duration;
         }
-        else if (ran == 3)
+        else if (trickIndex == 3)
         {
             skeletonAnimation.timeScale = 1f;
             skeletonAnimation.state.SetAnimation(0, "ski_freestyle_07_jump_spagat", false);
@@ -90,10 +90,10 @@ public class TutorialSkiFreestyle : TutorialBase
 
 
         // Steps through 0, 1, 2, 3 and wraps to 0, so the four tricks repeat in order.
-        ran++;
+        trickIndex++;
 
-        if (ran > 3)
-            ran = 0;
+        if (trickIndex > 3)
+            trickIndex = 0;
 
     }
 
@@ -103,7 +103,7 @@ public class TutorialSkiFreestyle : TutorialBase
         skeletonAnimation.timeScale = 1f;
         skeletonAnimation.state.SetAnimation(0, "ski_freestyle_04_jump_idle", true);
 
-        LeanTween.delayedCall(gameObject, 1.2f, setHighDivingTrick);
+        LeanTween.delayedCall(gameObject, 1.2f, setFreestyleTrick);
     }
 
 

@@ -207,11 +207,11 @@ public class Archery : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 	/// Called once for each shot, either by a ring trigger or by a miss, and schedules the next
 	/// shot until three have been taken.
 	/// </summary>
-	public void setResult (int num) {
+	public void setResult (int points) {
 		shotCount++;
-		result = result + num;
+		result = result + points;
 		shot.enable = false;
-		if (num > 0) {
+		if (points > 0) {
 			SoundFX.playSound("applaus", "SFX");
 		} else {
 			SoundFX.playSound("failed", "SFX");

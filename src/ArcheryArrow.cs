@@ -46,8 +46,7 @@ public class ArcheryArrow : MonoBehaviour {
 		coll.enabled = false;
 		body.isKinematic = true;
 		body.simulated = false;
-		Quaternion rota = Quaternion.Euler(0, 0, -45);
-		transform.rotation = rota;
+		transform.rotation = Quaternion.Euler(0, 0, -45);
 	}
 	
 	// Update is called once per frame
@@ -60,8 +59,7 @@ public class ArcheryArrow : MonoBehaviour {
 		if (flying) {
 			Vector3 dir = transform.position - lastPos;
 			float angle = (Mathf.Atan2(dir.y, dir.x) * 180 / Mathf.PI);
-			Quaternion rotation = Quaternion.Euler(0, 0, angle);
-			transform.rotation = rotation;
+			transform.rotation = Quaternion.Euler(0, 0, angle);
 			
 			lastPos = transform.position;
 		}

@@ -55,7 +55,6 @@ public class FieteArchery : MonoBehaviour {
 		float animLength = skeletonAnimation.skeleton.data.FindAnimation("archery_shoot_body").duration;
 		bodyTransform.position = idleHip.position;
 		LeanTween.delayedCall(gameObject, animLength, resetIdle);
-		Quaternion rota = Quaternion.Euler(0, 0, 0);
-		bodyTransform.rotation = rota;
+		bodyTransform.rotation = Quaternion.Euler(0, 0, 0);
 	}
 }

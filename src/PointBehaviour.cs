@@ -120,28 +120,28 @@ public class PointBehaviour : MonoBehaviour
 			}
 
 			// Rounded up, so 4.2 s left shows and compares as 5.
-			float messure = Mathf.Ceil (totalTime);
+			float remainingSeconds = Mathf.Ceil (totalTime);
 
-			if(messure <= 5.0f)
+			if(remainingSeconds <= 5.0f)
 			{
-				gameBase.gameInterface.setRemainigTime(messure);
+				gameBase.gameInterface.setRemainigTime(remainingSeconds);
 
-				if(messure == 5.0f && !fadeInTimepanel)
+				if(remainingSeconds == 5.0f && !fadeInTimepanel)
 				{
 					fadeInTimepanel = true;
 					gameBase.gameInterface.fadeInRemainingTime();
 				} 
 
-				if(messure == 1.0f && !fadeOutTimepanel)
+				if(remainingSeconds == 1.0f && !fadeOutTimepanel)
 				{
 					fadeOutTimepanel = true;
 					gameBase.gameInterface.fadeOutRemainingTime();
 				}
 
 				// Beeps once per whole second during the last five, never at zero.
-				if(messure < lastRemaingTime && messure > 0)
+				if(remainingSeconds < lastRemaingTime && remainingSeconds > 0)
 				{
-					lastRemaingTime = messure;
+					lastRemaingTime = remainingSeconds;
 					SoundFX.playSound("Beep", "SFX");
 				}
 			}
@@ -164,9 +164,9 @@ public class PointBehaviour : MonoBehaviour
 					// Cancelling tweens on this object also drops pending delayed calls bound to
 					// it.
 					LeanTween.cancel (gameObject);
-					Vector3 v3 = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-					v3.z = 0.0f;
-					transform.position = v3;
+					Vector3 worldPos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+					worldPos.z = 0.0f;
+					transform.position = worldPos;
 				}
 			}
 			
@@ -175,9 +175,9 @@ public class PointBehaviour : MonoBehaviour
 					
 
 					LeanTween.cancel (gameObject);
-					Vector3 v3 = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-					v3.z = 0.0f;
-					transform.position = v3;
+					Vector3 worldPos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+					worldPos.z = 0.0f;
+					transform.position = worldPos;
 				}
 			}
 			
@@ -219,11 +219,11 @@ public void finishForm()
 /// </summary>
 void setNextID()
 {
-	int t_ID = Random.Range(0, allForms.Count);
+	int newID = Random.Range(0, allForms.Count);
 
-	if(t_ID != currentFormID)
+	if(newID != currentFormID)
 	{
-		currentFormID = t_ID;
+		currentFormID = newID;
 	}
 
 	else

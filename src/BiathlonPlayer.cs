@@ -290,7 +290,8 @@ public class BiathlonPlayer : MonoBehaviour
 			else
 			{
 				// Faster tapping gives more speed: a tap 0.3 s after the last gives 0.8 * 800 =
-				// 640; a gap over 1.1 s gives a negative value, which reverses the motor.
+				// 640; a gap over 1.1 s gives a negative value, which decelerate() clamps to 0 in
+				// the same frame before the motor is set.
 				currentMotorSpeed = (1.1f - (Time.time - lastClickTime)) * maxSpeed;
 				setLastClickTime();
 				playStopIdle = false;

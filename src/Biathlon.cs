@@ -18,9 +18,9 @@ public class Biathlon : MonoBehaviour{
 
     public void prepare()
     {
-        Vector3 tmpPos = Camera.main.transform.position;
-        tmpPos.z = -10;
-        Camera.main.transform.position = tmpPos;
+        Vector3 camPos = Camera.main.transform.position;
+        camPos.z = -10;
+        Camera.main.transform.position = camPos;
         Camera.main.fieldOfView = 75;
 
         player.prepare();

@@ -141,8 +141,8 @@ public class BiathlonPlayer : MonoBehaviour
 
 	public void autoMove()
 	{
-		// Rival speed is maxSpeed/1.3 plus a random offset from -maxSpeed/6 to +maxSpeed/5.4; with
-		// maxSpeed 800 that gives roughly 482 to 763.
+		// Rival speed is maxSpeed/1.3 plus a random offset from -maxSpeed/6 to about +maxSpeed/4.9;
+		// with maxSpeed 800 that gives roughly 482 to 778.
 		currentMotorSpeed = maxSpeed / 1.3f + (Random.Range(0f, maxSpeed / 2.7f) - maxSpeed / 6f);
 		// Kept so move() can fall back to this speed once the rival is no longer trailing far
 		// behind.
@@ -376,8 +376,8 @@ public class BiathlonPlayer : MonoBehaviour
 
 	private void startAutoSlide()
 	{
-		// Auto-slide is for rivals only; the player's slide is triggered by tapping pauses in
-		// move().
+		// Auto-slide is for rivals only; the player's slide comes from stopMove after a pause in
+		// tapping.
 		if(!finished && !playAutoSlide && !isCameraTrigger)
 		{
 			playAutoSlide = true;
@@ -425,8 +425,8 @@ public class BiathlonPlayer : MonoBehaviour
 		{
 			if(isCameraTrigger)
 			{
-				// Holding the button keeps the last motor speed; otherwise a gap over 0.25 s since
-				// the last tap starts sliding.
+				// Holding the button keeps the last motor speed; otherwise after a gap over 0.25 s
+				// since the last tap the motor is no longer set (startAutoSlide skips the player).
 				if(gameBase.stopClick && controller.mouseIsDown)
 				{
 					setMotor();
@@ -483,8 +483,7 @@ public class BiathlonPlayer : MonoBehaviour
 			}
 
 			//Anim-Richtung
-			Vector3 currentPosition = transform.position;
-			if(currentPosition.y == lastPosition.y) 
+			if(transform.position.y == lastPosition.y) 
 			{
 				direction = Direction.forward;
 			}

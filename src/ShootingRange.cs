@@ -93,7 +93,7 @@ public class ShootingRange : MonoBehaviour
 
 		lastYPos = pos.y;
 
-		float dist = Vector2.Distance(pos, scene.transform.position);
+		float dist = Vector2.Distance(pos, scene.position);
 		float perc = Utils.getPercent(max, dist);
 
 		// The move time scales with how far the step is relative to the max range.
@@ -119,12 +119,12 @@ public class ShootingRange : MonoBehaviour
         	if(st == currentTarget)
         	{
         		currentTarget.setHit(hit.point);
-        		LeanTween.delayedCall(gameObject, 0.5f, playtHitSound);
+        		LeanTween.delayedCall(gameObject, 0.5f, playHitSound);
         	}
         	else
         	{
 	        	currentTarget.setGap(hit.point);
-	        	LeanTween.delayedCall(gameObject, 0.35f, playtErrorSound);
+	        	LeanTween.delayedCall(gameObject, 0.35f, playErrorSound);
 	        	penalty++;
         	}
         	SoundFX.playSound("fieteShot", "SFX");
@@ -155,11 +155,11 @@ public class ShootingRange : MonoBehaviour
         }
 	}
 
-	private void playtHitSound()
+	private void playHitSound()
 	{
 		SoundFX.playSingleSound("hit", false);
 	}
-	private void playtErrorSound()
+	private void playErrorSound()
 	{
 		SoundFX.playSingleSound("failed", false);
 	}

@@ -78,7 +78,7 @@ public class DispersionPattern : MonoBehaviour
 			penalty++;
 
 			error.SetActive(true);
-			LeanTween.delayedCall(error.gameObject, 0.4f, hideError);
+			LeanTween.delayedCall(error, 0.4f, hideError);
 		}
 		else
 		{

@@ -27,10 +27,10 @@ public class DispersionPatterns : MonoBehaviour
 		// so on.
 		for(int i=items.Count-1; i >= 0; i--)
 		{
-			DispersionPattern cdp = items[i];
-			Vector3 pos = cdp.rectTrans.anchoredPosition;
+			DispersionPattern pattern = items[i];
+			Vector3 pos = pattern.rectTrans.anchoredPosition;
 			pos.y = counter;
-			cdp.rectTrans.anchoredPosition = pos;
+			pattern.rectTrans.anchoredPosition = pos;
 			counter -= 220;
 		}
 	}

@@ -7,15 +7,15 @@ using System.Collections.Generic;
 /// </summary>
 public class FigureSkating_Form : MonoBehaviour
 {
-	private PointBehaviour bandBase;
+	private PointBehaviour pointBehaviour;
 	public FigureSkating_LineSegment startPoint, endPoint;
 	private List<FigureSkating_LineSegment> allLineSegments = new List<FigureSkating_LineSegment> ();
 	
-	public void init(PointBehaviour _base)
+	public void init(PointBehaviour point)
 	{
-		bandBase = _base;
+		pointBehaviour = point;
 		// Sets the start segment before startForm, which sets it again through restartForm.
-		bandBase.setNextLineSegment (startPoint);
+		pointBehaviour.setNextLineSegment (startPoint);
 		startForm ();
 	}
 
@@ -34,7 +34,7 @@ public class FigureSkating_Form : MonoBehaviour
 	{
 		// Restores the start segment and cancels colour tweens on every segment so a half-traced
 		// shape starts over.
-		bandBase.setNextLineSegment (startPoint);
+		pointBehaviour.setNextLineSegment (startPoint);
 		foreach(FigureSkating_LineSegment fsls in allLineSegments)
 		{
 			fsls.restartLineSegment ();
@@ -55,7 +55,7 @@ public class FigureSkating_Form : MonoBehaviour
 		resetForm ();
 		setFormInactive ();
 
-		bandBase.finishForm ();
+		pointBehaviour.finishForm ();
 	}
 
 	public void setFormInactive()

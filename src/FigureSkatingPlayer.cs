@@ -102,17 +102,17 @@ public class FigureSkatingPlayer : MonoBehaviour
 
 	public void showPhotoFlash()
 	{
-		foreach(ParticleSystem particle in photoFlashes)
+		foreach(ParticleSystem photoFlash in photoFlashes)
 		{
-			particle.Play();
+			photoFlash.Play();
 		}
 	}
 
 	public void hidePhotoFlash()
 	{
-		foreach(ParticleSystem particle in photoFlashes)
+		foreach(ParticleSystem photoFlash in photoFlashes)
 		{
-			particle.Stop();
+			photoFlash.Stop();
 		}
 	}
 }

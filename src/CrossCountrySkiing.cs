@@ -43,8 +43,8 @@ public class CrossCountrySkiing : MonoBehaviour
     /// <summary>The time.</summary>
     private float time = 1.0f;
 
-    /// <summary>The offset.</summary>
-    private float offset;
+    /// <summary>The push strength.</summary>
+    private float pushStrength;
 
     /// <summary>The animation fiete.</summary>
     public Spine.Unity.SkeletonAnimation animFiete;
@@ -129,8 +129,8 @@ public class CrossCountrySkiing : MonoBehaviour
                 {
                     // Push force grows with the square of the time since the last push, capped at
                     // 1 s: e.g. tapping after 0.5 s gives 0.25 of full force.
-                    offset = Mathf.Pow(Mathf.Clamp(time, 0f, 1.0f), 2);
-                    body.AddRelativeForce(new Vector2(offset * speedMultiplierer, 0f));
+                    pushStrength = Mathf.Pow(Mathf.Clamp(time, 0f, 1.0f), 2);
+                    body.AddRelativeForce(new Vector2(pushStrength * speedMultiplierer, 0f));
                     reset();
                     animFiete.state.SetAnimation(0, "cross_country_02_ski", false);
                     playSound = true;
@@ -177,7 +177,8 @@ public class CrossCountrySkiing : MonoBehaviour
         body.drag = 2f;
         int rank = gameBase.finishRace(playerName);
 
-        // Only the first to finish remains in the running list, which decides win or lose.
+        // finishRace has just added this skier to the running list, so a count of 1 means it
+        // finished first.
         if (gameBase.runningInList.Count == 1) {
             animFiete.state.SetAnimation(0, "cross_country_04_win", true);
         } else {

@@ -54,7 +54,7 @@ public class OpponentCrossCountrySkiing : MonoBehaviour
         goalPos = goal.position.x;
         body = GetComponent<Rigidbody2D>();
         setOffset();
-        // The first push comes slightly earlier than a normal interval, by 0.2 to 0.5 s.
+        // The first push comes only 0.2 to 0.5 s after the start.
         time = offset - Random.Range(0.2f, 0.5f);
         animOpponent.state.SetAnimation(0, "cross_country_01_idle", false);
     }

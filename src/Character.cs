@@ -103,8 +103,8 @@ public class Character : MonoBehaviour {
 
 	public void autoMove () {
 		print("SpeedSkaning AutoMove");
-		// Speed for a computer racer, taken from about maxSpeed/2.4 to maxSpeed/1.2; for 1500 that
-		// is roughly 500..1055.
+		// Speed for a computer racer, taken from maxSpeed/2 to about maxSpeed/1.15; for 1500 that
+		// is roughly 750..1306.
 		currentMotorSpeed = maxSpeed/1.5f + (Random.Range(0, maxSpeed/2.7f) - maxSpeed/6);
 		playAutoRunningSound();
 		originMotorSpeed = currentMotorSpeed;

@@ -19,7 +19,7 @@ public class ShootingRange : MonoBehaviour
 	private float puls;
 	private bool shotEnable;
 	private Vector3 startPosition;
-	private float ranValue;
+	private float swayRange;
 	private float lastXPos, lastYPos;
 
 	private void Start()
@@ -45,7 +45,7 @@ public class ShootingRange : MonoBehaviour
 		counter = 0;
 		penalty = 0;
 		puls = 0;
-		ranValue  = 2.7f;
+		swayRange  = 2.7f;
 
 		currentTarget = targets[counter];
 
@@ -75,11 +75,11 @@ public class ShootingRange : MonoBehaviour
 		Vector3 pos = startPosition;
 		pos.z = 0f;
 		// Each pass lowers the sway range by puls, but never below 0.4.
-		if(ranValue - puls > 0.4f) ranValue -= puls;
+		if(swayRange - puls > 0.4f) swayRange -= puls;
 
-		float max = ranValue * 2f;
+		float max = swayRange * 2f;
 		float min = 0.6f + puls;
-		float ran = Random.Range(0, ranValue / 1.5f);
+		float ran = Random.Range(0, swayRange / 1.5f);
 		// Each sway step moves away from the previous point, so the sight keeps drifting in
 		// alternating directions.
 		if(lastXPos <= pos.x) pos.x += ran;
@@ -87,7 +87,7 @@ public class ShootingRange : MonoBehaviour
 
 		lastXPos = pos.x;
 
-		ran = Random.Range(0, ranValue / 1.5f);
+		ran = Random.Range(0, swayRange / 1.5f);
 		if(lastYPos <= pos.y) pos.y += ran;
 		else pos.y -= ran;
 

@@ -199,24 +199,24 @@ public class Curling : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
         Vector3 diff = (startTouchPos - Input.mousePosition);
         float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
 
-        Quaternion qua = Quaternion.Euler(0, 0, angle);
-        curle.setRotation(qua);
-        currentPlayer.setRotation(qua);
+        Quaternion aimRotation = Quaternion.Euler(0, 0, angle);
+        curle.setRotation(aimRotation);
+        currentPlayer.setRotation(aimRotation);
 
         distance = Vector3.Distance(Input.mousePosition, startTouchPos);
 
-        indicator.setIndicator(qua, (distance * scaleFactor)/2);
+        indicator.setIndicator(aimRotation, (distance * scaleFactor)/2);
 
         // Moves the angle into 0..360 measured from 90 degrees; only 214..360 counts as a backward
         // pull that arms the throw.
-        float floatValue = angle - 90f;
+        float shiftedAngle = angle - 90f;
 
-        if(floatValue < 0)
+        if(shiftedAngle < 0)
         {
-            floatValue = floatValue + 360f;
+            shiftedAngle = shiftedAngle + 360f;
         }
 
-        if (floatValue < 365f && floatValue > 214f)
+        if (shiftedAngle < 365f && shiftedAngle > 214f)
         {
             if (!setToPosition)
             {
@@ -335,9 +335,9 @@ public class Curling : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
             {
                 foreach (Curle curle in allCurles)
                 {
-                    float distanceTemp = Vector3.Distance(curle.transform.position, target.position);
+                    float stoneDistance = Vector3.Distance(curle.transform.position, target.position);
 
-                    if(distance.Equals(distanceTemp))
+                    if(distance.Equals(stoneDistance))
                     {
                         // Each player finishes once, at their best stone; runningInList blocks
                         // repeats, so later stones of the same player are skipped.

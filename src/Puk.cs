@@ -16,7 +16,7 @@ public class Puk : MonoBehaviour
     public PhysicMaterial material;
 
     private Vector3 startPosition;
-    private Vector3 startTouchPosition;
+    private Vector3 startScreenTouchPosition;
 
     private float startTime;
 
@@ -61,10 +61,10 @@ public class Puk : MonoBehaviour
         }
 
         // The shadow keeps its own height and follows only the puk's X and Z.
-        Vector3 ballPos = shadow.transform.position;
-        ballPos.x = transform.transform.position.x;
-        ballPos.z = transform.position.z;
-        shadow.transform.position = ballPos;
+        Vector3 shadowPos = shadow.transform.position;
+        shadowPos.x = transform.position.x;
+        shadowPos.z = transform.position.z;
+        shadow.transform.position = shadowPos;
     }
 
     public void stopPuk()
@@ -145,7 +145,7 @@ public class Puk : MonoBehaviour
                     movable = true;
                     // Only a press that lands on the puk itself arms a shot.
                     startTime = Time.time;
-                    startTouchPosition = screenTouchPosition;
+                    startScreenTouchPosition = screenTouchPosition;
                 }
             }
             else
@@ -160,7 +160,7 @@ public class Puk : MonoBehaviour
     {
         // While the finger rests within 18 pixels of the start, the timer restarts, so the swipe
         // is timed from when it actually moves.
-        if (Vector3.Distance(startTouchPosition, screenTouchPosition) < 18.0f)
+        if (Vector3.Distance(startScreenTouchPosition, screenTouchPosition) < 18.0f)
             startTime = Time.time;
     }
 
@@ -195,12 +195,12 @@ public class Puk : MonoBehaviour
                     transform.LookAt(target);
 
 
-                    Vector3 startPos = Camera.main.WorldToScreenPoint(target.position);
+                    Vector3 targetScreenPos = Camera.main.WorldToScreenPoint(target.position);
                     float upForce = 0.0f;
                     // Lift only if the release is at least 50 pixels above the aim point on
                     // screen; 100 pixels gives 600.
-                    if (screenTouchPosition.y - startPos.y >= 50)
-                        upForce = 6.0f * (screenTouchPosition.y - startPos.y);
+                    if (screenTouchPosition.y - targetScreenPos.y >= 50)
+                        upForce = 6.0f * (screenTouchPosition.y - targetScreenPos.y);
 
                     float swipeSpeed = 70.0f * swipeLength / timeDuration;
                     Vector3 forceDirection = new Vector3(0.0f, upForce, swipeSpeed);

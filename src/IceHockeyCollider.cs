@@ -28,7 +28,7 @@ public class IceHockeyCollider : MonoBehaviour
                 foreach (ContactPoint hit in coll.contacts)
                 {
                     // Only the first contact point gets a particle; the loop breaks at once.
-                    GameObject particle = (GameObject) Instantiate(getParticleInstance);
+                    GameObject particle = Instantiate(getParticleInstance);
                     particle.transform.position = hit.point;
                     // Parented to the keeper so the effect moves with him.
                     particle.transform.SetParent(controller.currentKeeper.transform);
@@ -48,7 +48,7 @@ public class IceHockeyCollider : MonoBehaviour
 
                 foreach (ContactPoint hit in coll.contacts)
                 {
-                    GameObject particle = (GameObject)Instantiate(postParticleInstance);
+                    GameObject particle = Instantiate(postParticleInstance);
                     particle.transform.position = hit.point;
                     break;
                 }

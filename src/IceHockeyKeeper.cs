@@ -137,10 +137,10 @@ public class IceHockeyKeeper : MonoBehaviour
         setState(nextState);
     }
 
-    public void setShotReaction(State state)
+    public void setShotReaction(State reaction)
     {
         // The reaction is stored for later display; the score and puk stop happen now.
-        nextState = state;
+        nextState = reaction;
         // Cleared so later contacts of the same shot are ignored until resetPuk sets it again.
         colliderEnable = false;
 

@@ -117,9 +117,8 @@ public class Luge : MonoBehaviour {
     rotateTransform(Camera.main.transform, Camera.main.transform.eulerAngles, this.transform.localEulerAngles, 4f);
 
     cameraOffset = 2f;
-    var c = Camera.main.transform.position;
-    var b = new Vector3 (body.transform.position.x + cameraOffset, body.transform.position.y, c.z);
-    Camera.main.transform.position = b;
+    var cameraPos = Camera.main.transform.position;
+    Camera.main.transform.position = new Vector3 (body.transform.position.x + cameraOffset, body.transform.position.y, cameraPos.z);
 		
     float distance = Vector3.Distance(transform.position, lastPosition);
     float momentDistance = distance * 100;
@@ -153,10 +152,10 @@ public class Luge : MonoBehaviour {
       // rapid taps do not stack clouds.
       if(anim.state.GetCurrent(0).IsComplete || anim.state.GetCurrent(0).ToString() != "02_start"){
         anim.state.SetAnimation(0, "02_start", false);
-        GameObject tempCloud = Instantiate(startPaticle);
-        tempCloud.transform.SetParent(this.transform.parent.transform.parent);
-        tempCloud.transform.position = startPaticle.transform.position;
-        tempCloud.SetActive(true);
+        GameObject cloud = Instantiate(startPaticle);
+        cloud.transform.SetParent(this.transform.parent.transform.parent);
+        cloud.transform.position = startPaticle.transform.position;
+        cloud.SetActive(true);
       }
 			
       gameStarted = true;
@@ -212,7 +211,7 @@ public class Luge : MonoBehaviour {
           }
           newBodyPos = startBodyPos;
           float bodyRotation = yDist * 12f;
-			  	bool tilt = true;
+			  	bool shiftBody = true;
           if(dir == "right"){
             // The body shifts twice the finger distance sideways and tilts 12 degrees per unit,
             // divided by 50 further down.
@@ -220,12 +219,12 @@ public class Luge : MonoBehaviour {
             bodyRotation = -bodyRotation;
             // While touching a bank on that side the body is not pushed further into it.
             if(collusionState == CollusionState.right){
-              tilt = false;
+              shiftBody = false;
             }
           }else if(dir == "left"){
             newBodyPos.y = newBodyPos.y + yDist*2;
             if(collusionState == CollusionState.left){
-              tilt = false;
+              shiftBody = false;
             }
           }
 
@@ -234,7 +233,7 @@ public class Luge : MonoBehaviour {
           newBodyPos.x = 0;
           newBodyPos.z = 0;
 
-          if(tilt){
+          if(shiftBody){
             body.transform.localPosition = Vector3.Lerp(body.transform.localPosition, newBodyPos, 2f * Time.deltaTime);
           }
 		

@@ -230,8 +230,8 @@ public class SkiSlalomPlayer : MonoBehaviour
 
         // Maps rotationPercent -100..100 to 0..1 of the clip, so straight ahead shows the middle
         // frame; e.g. 40 gives (50 + 20) * 0.01 = 0.7.
-        float targetDuration = (50 + rotationPercent * 0.5f) * 0.01f;
-        float targetTime = animation.Duration * targetDuration;
+        float clipFraction = (50 + rotationPercent * 0.5f) * 0.01f;
+        float targetTime = animation.Duration * clipFraction;
 
         animation.Apply(skeletonAnimation.skeleton, 0f, targetTime, true, null, 1f, Spine.MixPose.Current, Spine.MixDirection.In);
         skeletonAnimation.skeleton.Update(Time.deltaTime);

@@ -27,7 +27,7 @@ public class SkiSlalomTree : MonoBehaviour {
         {
             playerSortingGroup = player.transform.GetComponent<SortingGroup>();
 
-            // Skier below the tree's base means the tree stands in front of him, so it is drawn 5
+            // Skier above the tree's base means the tree stands in front of him, so it is drawn 5
             // orders above the player.
             if (bottom.position.y < player.transform.position.y)
             {

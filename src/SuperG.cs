@@ -84,9 +84,9 @@ public class SuperG : MonoBehaviour
         // Pitch 16 and height 10 must be set before they are captured below, because landing()
         // returns to those captured values.
         Camera.main.transform.eulerAngles = new Vector3(16, 0, 0);
-        Vector3 tmpCameraPos = Camera.main.transform.position;
-        tmpCameraPos.y = 10;
-        Camera.main.transform.position = tmpCameraPos;
+        Vector3 cameraPos = Camera.main.transform.position;
+        cameraPos.y = 10;
+        Camera.main.transform.position = cameraPos;
 
         cameraOffset = player.transform.position - Camera.main.transform.position;
         defaultCameraPosition = Camera.main.transform.position;
@@ -216,29 +216,29 @@ public class SuperG : MonoBehaviour
 
     void setCameraToFinalPosition()
     {
-        float animSpeed = 3;
+        float decoDuration = 3;
 
         // The camera takes 4 seconds to drop to height 4.5 and level to pitch 6, while the
         // decorations settle in 3.
         setCameraPosition(4, 4.5f, 6, LeanTweenType.easeInOutCubic);
 
-        frontPart.resetDecoRotation(animSpeed);
-        backPart.resetDecoRotation(animSpeed);
+        frontPart.resetDecoRotation(decoDuration);
+        backPart.resetDecoRotation(decoDuration);
 
     }
 
-    void setCameraPosition(float animSpeed, float yPos, float xRota, LeanTweenType tweenType)
+    void setCameraPosition(float duration, float yPos, float xRota, LeanTweenType tweenType)
     {
         // Height and pitch are tweened separately and each writes only its own axis, so x stays
         // free for the lane-change tween.
-        LeanTween.value(this.gameObject, Camera.main.transform.position.y, yPos, animSpeed).setEase(tweenType).setOnUpdate(val =>
+        LeanTween.value(this.gameObject, Camera.main.transform.position.y, yPos, duration).setEase(tweenType).setOnUpdate(val =>
         {
             Vector3 pos = Camera.main.transform.position;
             pos.y = val;
             Camera.main.transform.position = pos;
         });
 
-        LeanTween.value(this.gameObject, Camera.main.transform.eulerAngles.x, xRota, animSpeed).setEase(tweenType).setOnUpdate(val =>
+        LeanTween.value(this.gameObject, Camera.main.transform.eulerAngles.x, xRota, duration).setEase(tweenType).setOnUpdate(val =>
         {
             Vector3 rota = Camera.main.transform.eulerAngles;
             rota.x = val;
@@ -515,20 +515,20 @@ public class SuperG : MonoBehaviour
         // call then returns the player to drive.
         LeanTween.cancel(player.gameObject);
 
-        float whitchPos = 0;
+        float laneX = 0;
 
         if (track == Track.left)
         {
-            whitchPos = -10;
+            laneX = -10;
         }
         else if (track == Track.right)
         {
-            whitchPos = 10;
+            laneX = 10;
         }
 
         // x is read mid-tween, so an interrupted move counts as a change unless the target is
         // reached exactly.
-        if (whitchPos != player.transform.position.x)
+        if (laneX != player.transform.position.x)
         {
             changedTrack = true;
         }
@@ -536,14 +536,14 @@ public class SuperG : MonoBehaviour
 
         // Equal positions fall back to "left".
         string dir = "left";
-        if(whitchPos > player.transform.position.x)
+        if(laneX > player.transform.position.x)
         {
             dir = "right";
         }
         player.changeTrack(dir);
 
         // Camera x follows the skier so the view stays centred on the lane.
-        LeanTween.value(player.gameObject, player.transform.position.x, whitchPos, 0.5f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(val =>
+        LeanTween.value(player.gameObject, player.transform.position.x, laneX, 0.5f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(val =>
         {
             Vector3 position = player.transform.position;
             Vector3 cameraPos = Camera.main.transform.position;

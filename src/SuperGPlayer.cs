@@ -88,7 +88,7 @@ public class SuperGPlayer : MonoBehaviour {
 
                 duration = skeletonAnimation.skeleton.data.FindAnimation("06_jump").duration;
                 // Landing is scheduled at half the looping jump animation's length.
-                LeanTween.delayedCall(this.gameObject, duration / 2, lading);
+                LeanTween.delayedCall(this.gameObject, duration / 2, land);
 
                 superG.startJump();
                 SoundFX.stopSound("drivingLoop", "SFX");
@@ -147,7 +147,7 @@ public class SuperGPlayer : MonoBehaviour {
         setState(State.drive);
     }
 
-    void lading()
+    void land()
     {
         superG.landing();
         landing.Play();

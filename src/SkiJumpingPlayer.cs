@@ -322,7 +322,7 @@ public class SkiJumpingPlayer : MonoBehaviour
     /// <summary>Sets a jump.</summary>
     private void setJump()
     {
-        string anim2 = "ski_jump_05_flight";
+        string flightAnimation = "ski_jump_05_flight";
         if (tapJump)
         {
             // A tap only counts while on the jump platform; otherwise the animation and sound
@@ -355,7 +355,7 @@ public class SkiJumpingPlayer : MonoBehaviour
         {
             // Without tap jump the player leaves the platform untimed, so the flight is a struggle
             // that ends in a crash on landing.
-            anim2 = "ski_jump_05_flight_struggle";
+            flightAnimation = "ski_jump_05_flight_struggle";
             setCrash = true;
             particle.Stop();
             body.AddForce(new Vector2(0, 100));
@@ -363,7 +363,7 @@ public class SkiJumpingPlayer : MonoBehaviour
         }
 
         anim.state.SetAnimation(0, "ski_jump_04_jump", false);
-        anim.state.AddAnimation(0, anim2, true, 0.4f);
+        anim.state.AddAnimation(0, flightAnimation, true, 0.4f);
 
         // flightGravity is recorded after the possible gravity cut above, so it holds the
         // in-flight value.
@@ -596,8 +596,8 @@ public class SkiJumpingPlayer : MonoBehaviour
                     LeanTween.rotate(player, new Vector3(0f, 0f, 0f), 0.3f);
                     // velocityFactor is the speed divided by the remaining distance to the final
                     // position, so braking is faster on a shorter run-out.
-                    float v = Mathf.Abs(transform.position.x - finalPosition.position.x);
-                    velocityFactor = body.velocity.x / v;
+                    float remainingDistance = Mathf.Abs(transform.position.x - finalPosition.position.x);
+                    velocityFactor = body.velocity.x / remainingDistance;
                     setState(State.deccelerate);
                 }
             }
@@ -720,19 +720,18 @@ public class SkiJumpingPlayer : MonoBehaviour
         float tapAngle = getAngle(Utils.getTouchPos(Input.mousePosition), player.transform.position);
         tapAngle -= startAngle;
 
-        Vector3 rot = new Vector3(0, 0, tapAngle);
         player.transform.eulerAngles = new Vector3(0, 0, tapAngle);
     }
 
     /// <summary>Gets an angle.</summary>
-    /// <param name="form">The form.</param>
+    /// <param name="from">from.</param>
     /// <param name="to">to.</param>
     /// <returns>The angle.</returns>
-    public float getAngle(Vector3 form, Vector3 to)
+    public float getAngle(Vector3 from, Vector3 to)
     {
-        // The angle is measured from "to" toward "form", in degrees within -180 to 180.
-        Vector3 right = form - to;
-        float angle = Mathf.Atan2(right.y, right.x) * Mathf.Rad2Deg;
+        // The angle is measured from "to" toward "from", in degrees within -180 to 180.
+        Vector3 direction = from - to;
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         return angle;
     }
 
@@ -747,52 +746,52 @@ public class SkiJumpingPlayer : MonoBehaviour
     private void setRotation()
     {
         if (betweenTracks && totalTime > 0.1f) {
-            Vector3 dir2;
+            Vector3 direction;
             // The direction always points toward +x, so the angle stays within -90 to 90 even when
             // the skier slides backwards.
             if (currentRaytracePosition.x > lastRaytracePosition.x)
             {
-                dir2 = currentRaytracePosition - lastRaytracePosition;
+                direction = currentRaytracePosition - lastRaytracePosition;
             } else {
-                dir2 = lastRaytracePosition - currentRaytracePosition;
+                direction = lastRaytracePosition - currentRaytracePosition;
             }
-            float _angle2 = Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg;
-            Quaternion r2 = Quaternion.Euler(0, 0, _angle2);
+            float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+            Quaternion slopeRotation = Quaternion.Euler(0, 0, angle);
 
             if (transform.position.x > lastPosition.x)
             {
-                dir2 = transform.position - lastPosition;
+                direction = transform.position - lastPosition;
             } else {
-                dir2 = lastPosition - transform.position;
+                direction = lastPosition - transform.position;
             }
-            _angle2 = Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg;
-            Quaternion r3 = Quaternion.Euler(0, 0, _angle2);
+            angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+            Quaternion motionRotation = Quaternion.Euler(0, 0, angle);
 
             // Near the ground the rotation is blended between the slope direction and the flight
             // direction.
-            player.transform.rotation = Quaternion.Lerp(r2, r3, betweenTracksValue);
+            player.transform.rotation = Quaternion.Lerp(slopeRotation, motionRotation, betweenTracksValue);
         } else if (onTrack && totalTime > 0.1f) {
-            Vector3 dir2;
+            Vector3 direction;
             if (currentRaytracePosition.x > lastRaytracePosition.x)
             {
-                dir2 = currentRaytracePosition - lastRaytracePosition;
+                direction = currentRaytracePosition - lastRaytracePosition;
             } else {
-                dir2 = lastRaytracePosition - currentRaytracePosition;
+                direction = lastRaytracePosition - currentRaytracePosition;
             }
-            float _angle2 = Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg;
-            Quaternion r2 = Quaternion.Euler(0, 0, _angle2);
-            player.transform.rotation = r2;
+            float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+            Quaternion slopeRotation = Quaternion.Euler(0, 0, angle);
+            player.transform.rotation = slopeRotation;
         } else if(!onTrack && totalTime > 0.1f) {
-            Vector3 dir2;
+            Vector3 direction;
             if (transform.position.x > lastPosition.x)
             {
-                dir2 = transform.position - lastPosition;
+                direction = transform.position - lastPosition;
             } else {
-                dir2 = lastPosition - transform.position;
+                direction = lastPosition - transform.position;
             }
-            float _angle2 = Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg;
-            Quaternion r2 = Quaternion.Euler(0, 0, _angle2);
-            player.transform.rotation = r2;
+            float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+            Quaternion motionRotation = Quaternion.Euler(0, 0, angle);
+            player.transform.rotation = motionRotation;
         }
     }
 };

@@ -10,9 +10,9 @@ public class Skijumping : MonoBehaviour {
 
 	public void prepare(){
         // make sure camera is in correct position:
-        Vector3 v3 = Camera.main.transform.position;
-        v3.z = -4;
-        Camera.main.transform.position = v3;
+        Vector3 camPos = Camera.main.transform.position;
+        camPos.z = -4;
+        Camera.main.transform.position = camPos;
         Camera.main.fieldOfView = 85;
 
 		gameInterface.prepare ();
@@ -66,32 +66,32 @@ public class Skijumping : MonoBehaviour {
 		}
 		
 		gameInterface.setResult ();
-		List<int> players = new List<int>();
-		players.Add (gameInterface.fieteDistance);
-		players.Add (gameInterface.hinnerkDistance);
-		players.Add (gameInterface.heinDistance);
+		List<int> distances = new List<int>();
+		distances.Add (gameInterface.fieteDistance);
+		distances.Add (gameInterface.hinnerkDistance);
+		distances.Add (gameInterface.heinDistance);
 		// Ascending order, so index 2 is the longest jump.
-		players.Sort ();
+		distances.Sort ();
 
 		// Ranking procedure.
-		int num = 0;
+		int fieteIndex = 0;
 		// Walks from longest to shortest, filling the running list in finishing order.
-		for (int i = players.Count-1; i >= 0; i--) {
-			print(""+players[i]+" / "+gameInterface.fieteDistance);
-			if (gameInterface.fieteDistance == players[i]) {
+		for (int i = distances.Count-1; i >= 0; i--) {
+			print(""+distances[i]+" / "+gameInterface.fieteDistance);
+			if (gameInterface.fieteDistance == distances[i]) {
 				// Fiete's sorted index picks the medal: 2 gold, 1 silver, 0 bronze.
-				num = i;
+				fieteIndex = i;
 				gameBase.runningInList.Add("Fiete");
-			} if (gameInterface.hinnerkDistance == players[i]) {
+			} if (gameInterface.hinnerkDistance == distances[i]) {
 				gameBase.runningInList.Add("Hinnerk");
-			} if (gameInterface.heinDistance == players[i]) {
+			} if (gameInterface.heinDistance == distances[i]) {
 				gameBase.runningInList.Add("Hein");
 			}
 		}
 
 		string medal = "GoldMedal";
-		if (num == 1) medal = "SilverMedal";
-		if (num == 0) medal = "BronzeMedal";
+		if (fieteIndex == 1) medal = "SilverMedal";
+		if (fieteIndex == 0) medal = "BronzeMedal";
 
 		// The medal is registered only if a Main object exists in the scene.
 		if(GameObject.Find("Main"))

@@ -186,9 +186,9 @@ public class FreestylePlayer : MonoBehaviour
 				// The camera pulls from its current z to -7 over 2 seconds before touchdown.
 				LeanTween.value(Camera.main.gameObject, Camera.main.transform.position.z, -7f, 2f).setEase(LeanTweenType.easeInCubic).setOnUpdate( (float val) => 
 				{
-			        Vector3 temp = Camera.main.transform.position;
-			        temp.z = val;
-			        Camera.main.transform.position = temp;
+			        Vector3 camPos = Camera.main.transform.position;
+			        camPos.z = val;
+			        Camera.main.transform.position = camPos;
 				});
 
 				state = State.startLanding;
@@ -246,9 +246,9 @@ public class FreestylePlayer : MonoBehaviour
 
 		LeanTween.value(Camera.main.gameObject, Camera.main.transform.position.z, -8f, 3f).setOnUpdate( (float val) => 
 		{
-	        Vector3 temp = Camera.main.transform.position;
-	        temp.z = val;
-	        Camera.main.transform.position = temp;
+	        Vector3 camPos = Camera.main.transform.position;
+	        camPos.z = val;
+	        Camera.main.transform.position = camPos;
 		});
 	}
 
@@ -288,9 +288,9 @@ public class FreestylePlayer : MonoBehaviour
 
        LeanTween.value(Camera.main.gameObject, Camera.main.transform.position.z, -5f, 3f).setEase(LeanTweenType.easeOutCubic).setOnUpdate( (float val) => 
        {
-           Vector3 temp = Camera.main.transform.position;
-           temp.z = val;
-           Camera.main.transform.position = temp;
+           Vector3 camPos = Camera.main.transform.position;
+           camPos.z = val;
+           Camera.main.transform.position = camPos;
        });
 
        // The horizontal camera offset eases to 0 over 4 seconds, so the camera centres on the
@@ -595,11 +595,11 @@ public class FreestylePlayer : MonoBehaviour
        Ray2D ray = new Ray2D(new Vector2(bottom.position.x, bottom.position.y), Vector3.down);
         // This camera raycast is stored separately from the track raycast below. Both cast
         // straight down up to 500 units from the skis.
-        RaycastHit2D hitRight = Physics2D.Raycast(ray.origin, ray.direction, 500, cameraLayerMask);
+        RaycastHit2D cameraHit = Physics2D.Raycast(ray.origin, ray.direction, 500, cameraLayerMask);
 
-        if(hitRight)
+        if(cameraHit)
         {
-            currentCameraHit = hitRight; 
+            currentCameraHit = cameraHit; 
         }
 
 
@@ -619,8 +619,8 @@ public class FreestylePlayer : MonoBehaviour
             {
                 if(hit.distance <= 40)
                 {
-                	SkijumpingTrackType sType = hit.transform.GetComponent<SkijumpingTrackType>();
-                	if(sType.trackType == SkijumpingTrackType.TrackType.hill)
+                	SkijumpingTrackType trackType = hit.transform.GetComponent<SkijumpingTrackType>();
+                	if(trackType.trackType == SkijumpingTrackType.TrackType.hill)
                     {
                     	setState(State.startLanding);
                 	}
@@ -632,8 +632,8 @@ public class FreestylePlayer : MonoBehaviour
                 // Touchdown happens within 0.5 units of a hill.
                 if(hit.distance <= 0.5f)
                 {
-                  	SkijumpingTrackType sType = hit.transform.GetComponent<SkijumpingTrackType>();
-                	if(sType.trackType == SkijumpingTrackType.TrackType.hill)
+                  	SkijumpingTrackType trackType = hit.transform.GetComponent<SkijumpingTrackType>();
+                	if(trackType.trackType == SkijumpingTrackType.TrackType.hill)
                     {
                     	setState(State.landing);
                        	controller.gameInterface.fadeOutMeterStatus();

@@ -104,8 +104,8 @@ public class AlpinCrossPlayer : MonoBehaviour
 		{
             // Rivals start after a random delay of up to 0.4 seconds, so they do not leave the
             // gate together.
-            float t = Random.Range(0f, 0.4f);
-			LeanTween.delayedCall(player.gameObject, t, setAutoStart);
+            float startDelay = Random.Range(0f, 0.4f);
+			LeanTween.delayedCall(player.gameObject, startDelay, setAutoStart);
         }
     }
 	public void setAutoStart()
@@ -207,9 +207,9 @@ public class AlpinCrossPlayer : MonoBehaviour
                 {
                     // Ramp jumps scale with how far the racer has travelled from the ramp start,
                     // for example 2 units gives a force of (26, 38).
-                    float d = Vector2.Distance(platformStartPos, transform.position);
-                    Vector2 dir = new Vector2(d * 13, d * 19);
-                    body.AddForce(dir);
+                    float platformDistance = Vector2.Distance(platformStartPos, transform.position);
+                    Vector2 force = new Vector2(platformDistance * 13, platformDistance * 19);
+                    body.AddForce(force);
                     // Levels the body so the force is not skewed by its slope angle.
                     transform.eulerAngles = new Vector3(0, 0, 0);
                 }
@@ -240,8 +240,8 @@ public class AlpinCrossPlayer : MonoBehaviour
         setState(State.jumpingEnable);
         if (isRival)
         {
-            float t = Random.Range(0f, 1.5f);
-            LeanTween.delayedCall(gameObject, t, setAutoJump);
+            float jumpDelay = Random.Range(0f, 1.5f);
+            LeanTween.delayedCall(gameObject, jumpDelay, setAutoJump);
         }
     }
     void setAutoJump()
@@ -536,13 +536,13 @@ public class AlpinCrossPlayer : MonoBehaviour
             {
                 if (transform.position.x > goal.position.x)
                 {
-                    float add = 0f;
+                    float extraDistance = 0f;
                     if (isRival)
-                        add = Random.Range(0f, 3f);
+                        extraDistance = Random.Range(0f, 3f);
                     // Each frame subtracts twice velocityFactor, so the racer stops after about
-                    // sum / 2 frames; a rival's random extra of up to 3 stretches that distance.
-                    float sum = Mathf.Abs(transform.position.x - finalPosition.position.x) + add;
-                    velocityFactor = body.velocity.x / sum;
+                    // brakeDistance / 2 frames; a rival's random extra of up to 3 stretches that distance.
+                    float brakeDistance = Mathf.Abs(transform.position.x - finalPosition.position.x) + extraDistance;
+                    velocityFactor = body.velocity.x / brakeDistance;
                     setState(State.deccelerate);
                     // The finish order returned here decides the win or lose animation on entering
                     // finish.
@@ -614,8 +614,7 @@ public class AlpinCrossPlayer : MonoBehaviour
             setRaycast();
             syncCamera();
             setRotation();
-            Quaternion target = Quaternion.Euler(0, 0, 0);
-            player.transform.rotation = target;
+            player.transform.rotation = Quaternion.Euler(0, 0, 0);
         }
 
         if (driveMode == DriveMode.ground && state != State.jumping)
@@ -750,7 +749,7 @@ public class AlpinCrossPlayer : MonoBehaviour
                 diff = lastRaytracePosition - currentRaytracePosition;
 
             float rot_z = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
-            Quaternion fromRotation = Quaternion.Euler(0f, 0f, rot_z);
+            Quaternion slopeRotation = Quaternion.Euler(0f, 0f, rot_z);
 
             if (transform.position.x > lastPosition.x)
                 diff = transform.position - lastPosition;
@@ -758,9 +757,9 @@ public class AlpinCrossPlayer : MonoBehaviour
                 diff = lastPosition - transform.position;
 
             rot_z = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
-            Quaternion toRotation = Quaternion.Euler(0f, 0f, rot_z);
+            Quaternion motionRotation = Quaternion.Euler(0f, 0f, rot_z);
 
-            player.transform.rotation = Quaternion.Lerp(fromRotation, toRotation, betweenTracksValue);
+            player.transform.rotation = Quaternion.Lerp(slopeRotation, motionRotation, betweenTracksValue);
         }
         else if (onTrack && totalTime > 0.1f)
         {
@@ -771,9 +770,9 @@ public class AlpinCrossPlayer : MonoBehaviour
                 diff = lastRaytracePosition - currentRaytracePosition;
 
             float rot_z = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
-            Quaternion toRotation = Quaternion.Euler(0f, 0f, rot_z);
+            Quaternion slopeRotation = Quaternion.Euler(0f, 0f, rot_z);
 
-            player.transform.rotation = toRotation;
+            player.transform.rotation = slopeRotation;
         }
         else if (!onTrack && totalTime > 0.1f)
         {
@@ -784,9 +783,9 @@ public class AlpinCrossPlayer : MonoBehaviour
                 diff = lastPosition - transform.position;
 
             float rot_z = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
-            Quaternion fromRotation = Quaternion.Euler(0f, 0f, rot_z);
+            Quaternion motionRotation = Quaternion.Euler(0f, 0f, rot_z);
 
-            player.transform.rotation = Quaternion.Lerp(player.transform.rotation, fromRotation, 2 * Time.deltaTime);
+            player.transform.rotation = Quaternion.Lerp(player.transform.rotation, motionRotation, 2 * Time.deltaTime);
         }
     }
 }

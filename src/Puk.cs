@@ -56,7 +56,7 @@ public class Puk : MonoBehaviour
             }
             else
             {
-                OnSceeenTouch();
+                OnScreenTouch();
             }
         }
 
@@ -105,7 +105,7 @@ public class Puk : MonoBehaviour
         controller.currentKeeper.colliderEnable = true;
     }
 
-    void OnSceeenTouch()
+    void OnScreenTouch()
     {
         if (Input.touchCount <= 0)
             return;

@@ -57,7 +57,7 @@ public class Shorttrack : MonoBehaviour {
           }
         }
       } else {
-        this.OnSceeenTouch();
+        this.OnScreenTouch();
       }
 
 			
@@ -68,7 +68,7 @@ public class Shorttrack : MonoBehaviour {
     }
   }
 
-  void OnSceeenTouch() {
+  void OnScreenTouch() {
     if (Input.touchCount > 0) {
       Touch touch = Input.GetTouch(0);
       if (touch.phase==TouchPhase.Began) {

@@ -100,7 +100,7 @@ public class SkiSlalom : MonoBehaviour
             }
             else
             {
-                OnSceeenTouch();
+                OnScreenTouch();
             }
         
             // Steering depends on whether a touch is held.
@@ -109,7 +109,7 @@ public class SkiSlalom : MonoBehaviour
         }
     }
 
-    void OnSceeenTouch()
+    void OnScreenTouch()
     {
         if (Input.touchCount <= 0)
             return;

@@ -373,12 +373,12 @@ public class SuperG : MonoBehaviour
             else
             {
                 // Only the first touch is read on mobile.
-                OnSceeenTouch();
+                OnScreenTouch();
             }
         }
     }
 
-    void OnSceeenTouch()
+    void OnScreenTouch()
     {
         if (Input.touchCount > 0)
         {

@@ -125,7 +125,7 @@ public class Character : MonoBehaviour {
 			if (!isCameraTrigger) {
 				skeletonAnimation.state.SetAnimation(0, startAnim, false);
 			}
-			float animLength = skeletonAnimation.skeleton.data.FindAnimation(startAnim).duration;
+			float animLength = skeletonAnimation.skeleton.Data.FindAnimation(startAnim).Duration;
 			startTime = startTime + animLength;
 			if (gameBase.gameName == "SpeedSkating") {
 				skeletonAnimation.state.AddAnimation(0, startAnim, true, animLength);

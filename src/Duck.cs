@@ -22,7 +22,7 @@ public class Duck : MonoBehaviour {
 			SoundFX.playSound("duck", "SFX");
 		}
 		skeletonAnimation.state.SetAnimation(0, anim, false);
-		float animLength = skeletonAnimation.skeleton.data.FindAnimation(anim).duration;
+		float animLength = skeletonAnimation.skeleton.Data.FindAnimation(anim).Duration;
 		// Goes back to looping idle once the splash has finished.
 		skeletonAnimation.state.AddAnimation(0, "00_idle", true, animLength);
 	}

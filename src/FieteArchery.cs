@@ -52,7 +52,7 @@ public class FieteArchery : MonoBehaviour {
 		legs.state.SetAnimation(0, "archery_shoot_legs", false);
 		// The length is read from the idle skeleton's data, and this timer returns to idle after
 		// the shoot animation has had time to play.
-		float animLength = skeletonAnimation.skeleton.data.FindAnimation("archery_shoot_body").duration;
+		float animLength = skeletonAnimation.skeleton.Data.FindAnimation("archery_shoot_body").Duration;
 		bodyTransform.position = idleHip.position;
 		LeanTween.delayedCall(gameObject, animLength, resetIdle);
 		bodyTransform.rotation = Quaternion.Euler(0, 0, 0);

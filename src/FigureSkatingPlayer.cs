@@ -60,7 +60,7 @@ public class FigureSkatingPlayer : MonoBehaviour
 
 		// Idle is restored only after the chosen clip's full length, so the next form appears 0.5
 		// s after the move ends.
-		float delay = skeletonAnimation.skeleton.data.FindAnimation(animation).duration;
+		float delay = skeletonAnimation.skeleton.Data.FindAnimation(animation).Duration;
 		LeanTween.delayedCall(gameObject, delay, resetIdle);
 	}
 

@@ -266,7 +266,7 @@ public class FreestylePlayer : MonoBehaviour
 
            anim.state.SetAnimation(0, sAnimation, false);
 
-           float duration = anim.skeleton.data.FindAnimation(sAnimation).duration;
+           float duration = anim.skeleton.Data.FindAnimation(sAnimation).Duration;
            LeanTween.delayedCall(gameObject, duration, resetJumpIdle);
            trickCounter+= 2;
        }
@@ -370,7 +370,7 @@ public class FreestylePlayer : MonoBehaviour
 
 				// The wait is divided by timeScale to match real playback. For example, a 2-second
 				// hook at speed 3 returns to idle after about 0.67 seconds.
-				float duration = anim.skeleton.data.FindAnimation(sAnimation).duration / anim.timeScale;
+				float duration = anim.skeleton.Data.FindAnimation(sAnimation).Duration / anim.timeScale;
 				LeanTween.delayedCall(gameObject, duration, resetJumpIdle);
 				SoundFX.playSound("swipe", "SFX");
 			}

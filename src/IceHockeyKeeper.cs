@@ -122,7 +122,7 @@ public class IceHockeyKeeper : MonoBehaviour
     {
         skeletonAnimation.state.SetAnimation(0, sideMoveName, false);
         // The queued reaction plays only after the slide animation has finished.
-        float time = skeletonAnimation.skeleton.data.FindAnimation(sideMoveName).duration;
+        float time = skeletonAnimation.skeleton.Data.FindAnimation(sideMoveName).Duration;
 
         LeanTween.delayedCall(gameObject, time, setNextState);
     }

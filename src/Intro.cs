@@ -12,7 +12,7 @@ public class Intro : MonoBehaviour {
 		BundleSettings.setData();
 	}
 	public void startIntro(){
-		float swooshTime = skeletonAnimation.skeleton.data.FindAnimation("fiete_in").duration;
+		float swooshTime = skeletonAnimation.skeleton.Data.FindAnimation("fiete_in").Duration;
 		// Repeat rate 0 makes each InvokeRepeating call run once; the blend closes 0.7 s after the
 		// "fiete_in" animation ends.
 		InvokeRepeating("closeBlend", swooshTime+.7f,0);

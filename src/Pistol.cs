@@ -20,7 +20,7 @@ public class Pistol : MonoBehaviour {
 		skeletonAnimation.state.SetAnimation(0, "02_idle_pistol", true);
 		float delay = 1f;
 		skeletonAnimation.state.AddAnimation(0, "03_start", false, delay);
-		delay += skeletonAnimation.skeleton.data.FindAnimation("03_start").duration/2;
+		delay += skeletonAnimation.skeleton.Data.FindAnimation("03_start").Duration/2;
 
 
 		InvokeRepeating("startGame", 1f, 0f);

@@ -18,7 +18,7 @@ public class Seagull : MonoBehaviour {
 	}
 	void playAnimation(){
 		skeletonAnimation.state.SetAnimation(0, nextAnim, false);
-		float duration = skeletonAnimation.skeleton.data.FindAnimation(nextAnim).duration;
+		float duration = skeletonAnimation.skeleton.Data.FindAnimation(nextAnim).Duration;
 		LeanTween.delayedCall(gameObject, duration, resetIdle);
 	}
 	

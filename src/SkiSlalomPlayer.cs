@@ -130,7 +130,7 @@ public class SkiSlalomPlayer : MonoBehaviour
                 setStartAcceleration();
                 skeletonAnimation.timeScale = 1f;
                 skeletonAnimation.state.SetAnimation(0, "02_start", false);
-                duration = skeletonAnimation.skeleton.data.FindAnimation("02_start").duration;
+                duration = skeletonAnimation.skeleton.Data.FindAnimation("02_start").Duration;
                 // Switches to drive when the start animation ends; setStartAcceleration also
                 // switches to drive when its 2 s ramp completes, so drive can be entered twice.
                 LeanTween.delayedCall(gameObject, duration, setDriveState);

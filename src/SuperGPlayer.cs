@@ -58,7 +58,7 @@ public class SuperGPlayer : MonoBehaviour {
             case State.start:
                 skeletonAnimation.state.SetAnimation(0, "04_start", false);
 
-                float duration = skeletonAnimation.skeleton.data.FindAnimation("04_start").duration;
+                float duration = skeletonAnimation.skeleton.Data.FindAnimation("04_start").Duration;
                 // The piste starts moving at once, but the drive state only begins when the start
                 // animation has finished.
                 LeanTween.delayedCall(this.gameObject, duration, startDrive);
@@ -86,7 +86,7 @@ public class SuperGPlayer : MonoBehaviour {
                 hideTrail();
                 skeletonAnimation.state.SetAnimation(0, "06_jump", true);
 
-                duration = skeletonAnimation.skeleton.data.FindAnimation("06_jump").duration;
+                duration = skeletonAnimation.skeleton.Data.FindAnimation("06_jump").Duration;
                 // Landing is scheduled at half the looping jump animation's length.
                 LeanTween.delayedCall(this.gameObject, duration / 2, land);
 
@@ -131,7 +131,7 @@ public class SuperGPlayer : MonoBehaviour {
         SoundFX.playSound("startJump", "SFX");
         skeletonAnimation.state.SetAnimation(0, animName, false);
 
-        float duration = skeletonAnimation.skeleton.data.FindAnimation(animName).duration;
+        float duration = skeletonAnimation.skeleton.Data.FindAnimation(animName).Duration;
         LeanTween.delayedCall(this.gameObject, duration, resetDriveAnim);
     }
 

@@ -12,7 +12,7 @@ namespace Spine
     {
         public static float placeholderDuration = 1f;
         public string name;
-        public float duration;
+        internal float duration;
         public float Duration => duration;
         public Animation(string name) { this.name = name; duration = placeholderDuration; }
         // No art: posing a skeleton does nothing.
@@ -26,7 +26,7 @@ namespace Spine
 
     public class Skeleton
     {
-        public SkeletonData data = new SkeletonData();
+        internal SkeletonData data = new SkeletonData();
         public SkeletonData Data => data;
         public Color color;
         public void SetColor(Color color) { this.color = color; }

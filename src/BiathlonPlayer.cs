@@ -42,7 +42,7 @@ public class BiathlonPlayer : MonoBehaviour
 	private float groundPos = -1000f;
 	private float groundDiv = -1000f;
 	[HideInInspector] public int position;
-	private float tempDiv;
+	private float horizontalOffset;
 	private float multiplier;
 	private float halfScreen;
 	public float currentMotorSpeed;
@@ -511,7 +511,7 @@ public class BiathlonPlayer : MonoBehaviour
 			if(cameraOffset <= -100)
 			{
 				cameraOffset = (Camera.main.transform.position.x - pos.x);
-				tempDiv = -cameraOffset;
+				horizontalOffset = -cameraOffset;
 			}
 
 			float newYPos = camPos.y;
@@ -550,35 +550,35 @@ public class BiathlonPlayer : MonoBehaviour
 			// -halfScreen when last, 0 when second, +halfScreen when leading.
 			if(position == 3)
 			{
-				if(tempDiv != -halfScreen)
+				if(horizontalOffset != -halfScreen)
 				{
-					if(tempDiv + multiplier < -halfScreen) tempDiv += multiplier;
-					else if(tempDiv - multiplier >-halfScreen) tempDiv -= multiplier;
+					if(horizontalOffset + multiplier < -halfScreen) horizontalOffset += multiplier;
+					else if(horizontalOffset - multiplier >-halfScreen) horizontalOffset -= multiplier;
 				}
 				else
 				{
-					tempDiv = -halfScreen;
+					horizontalOffset = -halfScreen;
 				}
 			}
 			else if(position == 2)
 			{
-				if(tempDiv != 0f)
+				if(horizontalOffset != 0f)
 				{
-					if(tempDiv - multiplier > 0f) tempDiv -= multiplier;
-					else if(tempDiv + multiplier < 0f) tempDiv += multiplier;
+					if(horizontalOffset - multiplier > 0f) horizontalOffset -= multiplier;
+					else if(horizontalOffset + multiplier < 0f) horizontalOffset += multiplier;
 				}
 				else
 				{
-					tempDiv = 0f;
+					horizontalOffset = 0f;
 				}
 			}
 			else if(position == 1)
 			{
-				if(tempDiv + multiplier < halfScreen) tempDiv += multiplier;
-				else tempDiv = halfScreen;
+				if(horizontalOffset + multiplier < halfScreen) horizontalOffset += multiplier;
+				else horizontalOffset = halfScreen;
 			}
 
-			Vector3 newCamPos = new Vector3(pos.x - tempDiv, newYPos, camPos.z);
+			Vector3 newCamPos = new Vector3(pos.x - horizontalOffset, newYPos, camPos.z);
 			Camera.main.transform.position = newCamPos;
 		}
 	}

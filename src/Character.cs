@@ -48,7 +48,7 @@ public class Character : MonoBehaviour {
 	
 	float groundPos = -1000;
 	float groundDiv = -1000;
-	float tempDiv;
+	float horizontalOffset;
 	
 	string losingAnim;
 	string winningAnim;
@@ -296,7 +296,7 @@ public class Character : MonoBehaviour {
 		// first time this runs.
 		if (cameraOffset <= -100) {
 			cameraOffset = Camera.main.transform.position.x - pos.x;
-			tempDiv = -cameraOffset;
+			horizontalOffset = -cameraOffset;
 		}
 		float camY = camPos.y;
 		if (gameBase.gameName == "Biathlon") {
@@ -326,33 +326,33 @@ public class Character : MonoBehaviour {
 		// Each frame the camera offset moves by multiplier toward a target set by the place in the
 		// race: -halfScreen for 3rd, 0 for 2nd, +halfScreen for 1st.
 		if (position == 3) {
-			if (tempDiv != -halfScreen) {
-				if (tempDiv + multiplier < -halfScreen) {
-					tempDiv += multiplier;
-				} else if (tempDiv - multiplier > -halfScreen) {
-					tempDiv -= multiplier;
+			if (horizontalOffset != -halfScreen) {
+				if (horizontalOffset + multiplier < -halfScreen) {
+					horizontalOffset += multiplier;
+				} else if (horizontalOffset - multiplier > -halfScreen) {
+					horizontalOffset -= multiplier;
 				}
 			} else {
-				tempDiv = -halfScreen;
+				horizontalOffset = -halfScreen;
 			}
 		} else if (position == 2) {
-			if (tempDiv != 0) {
-				if (tempDiv - multiplier > 0) {
-					tempDiv -= multiplier;
-				} else if (tempDiv + multiplier < 0) {
-					tempDiv += multiplier;
+			if (horizontalOffset != 0) {
+				if (horizontalOffset - multiplier > 0) {
+					horizontalOffset -= multiplier;
+				} else if (horizontalOffset + multiplier < 0) {
+					horizontalOffset += multiplier;
 				}
 			} else {
-				tempDiv = 0;
+				horizontalOffset = 0;
 			}
 		} else if (position == 1) {
-			if (tempDiv + multiplier < halfScreen) {
-				tempDiv += multiplier;
+			if (horizontalOffset + multiplier < halfScreen) {
+				horizontalOffset += multiplier;
 			} else {
-				tempDiv = halfScreen;
+				horizontalOffset = halfScreen;
 			}
 		}
-		Vector3 newPos = new Vector3(pos.x - tempDiv, camY, camPos.z);
+		Vector3 newPos = new Vector3(pos.x - horizontalOffset, camY, camPos.z);
 		Camera.main.transform.position = newPos;
 	}
 	
